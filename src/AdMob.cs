@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AdMob : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AndroidCNHide : MonoBehaviour
+{
+
+    void OnEnable()
+    {
+    }
+}

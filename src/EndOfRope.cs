@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the object attached to this rope end. It is null until set.
+/// </summary>
+public class EndOfRope : MonoBehaviour
+{
+    GameObject connectedObject;
+
+    public GameObject GetConnectedObject()
+    {
+        return connectedObject;
+    }
+
+    public void SetConnetctedObject(GameObject _gameObject)
+    {
+        connectedObject = _gameObject;     
+    }
+}

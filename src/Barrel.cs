@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Experimental.GlobalIllumination;
 
 /// <summary>
 /// Explosive barrel. The blast is delayed in proportion to its distance from the triggering

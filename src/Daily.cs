@@ -1,4 +1,3 @@
-using GameAnalyticsSDK;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GameAnalyticsSDK;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -84,7 +83,7 @@ public class GameManager : MonoBehaviour
     public float SuperTime { get{return superTime;} set{superTime = value;}}
     public bool LastDead { get{ return lastDead; } set{lastDead = value;}}
 
-    private NavMashBaker meshBaker;
+    private LocalNavMeshBuilder meshBaker;
 
     // Скрипты для сохранения и общих данных.
     private LoadSave loadSave;
@@ -179,7 +178,7 @@ public class GameManager : MonoBehaviour
         levelManager = GameObject.Find("Level manager").GetComponent<LevelManager>(); // получение доступа к скрипту левел менеджера.
         loadSave = GetComponent<LoadSave>(); // получение доступа к скрипту сохранений.
         analyticsModule = GetComponent<AnalyticsModule>(); // получение доступа к скрипту аналитики.
-        meshBaker = GetComponent<NavMashBaker>(); // получение доступа к скрипту NavMesh'a.
+        meshBaker = GetComponent<LocalNavMeshBuilder>(); // получение доступа к скрипту NavMesh'a.
         uIManager = GetComponent<UIManager>();
         touchControls = GetComponent<TouchControls>();
         mainValues = GetComponent<MainValues>();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GarvotroAds;
 
 public class GarvotroCross : MonoBehaviour
 {

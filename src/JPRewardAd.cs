@@ -1,5 +1,4 @@
 using UnityEngine;
-using GarvotroAds;
 
 /// <summary>
 /// Takes its single-instance behaviour from GarvotroSingleMonoBehaviour and adds no members of its

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using UnityEngine.Device;
 using UnityEngine.UI;
 using Application = UnityEngine.Application;
 using Object = System.Object;

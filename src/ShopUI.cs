@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 
 /// <summary>
 /// Shop screen controller: a main tab (guns or bullets) and a sub tab (standard, special,
@@ -539,7 +538,7 @@ public class ShopUI : MonoBehaviour
             cells[closedObj[id]].GetComponent<Image>().sprite = mainValues.ClassicGunsList[closedObj[id]].GetComponent<ShopItem>().ItemImage;
 
             AnalyticsAndAdsTelbetor.SendEvent("Gun_purchased_c", (closedObj[id] + 1).ToString());
-            currentComponent.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicGunsList[closedObj[id]].name, price: price.ToString());
+            currentComponent.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicGunsList[closedObj[id]].name, value: price.ToString());
         }
         if (activeTab == MainTab.Bullets)
         {
@@ -547,7 +546,7 @@ public class ShopUI : MonoBehaviour
             cells[closedObj[id]].GetComponent<Image>().sprite = mainValues.ClassicBulletsList[closedObj[id]].GetComponent<ShopItem>().ItemImage;
 
             AnalyticsAndAdsTelbetor.SendEvent("Rocket_purchased_c", (closedObj[id] + 1).ToString());
-            currentComponent.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicBulletsList[closedObj[id]].name, price: price.ToString());
+            currentComponent.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicBulletsList[closedObj[id]].name, value: price.ToString());
             if (!PowerUp.IsActive())
                 PowerUp.showPowerUpWindow = true;
         }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Reads pointer input each frame and routes it by game type: Creative fires on tap toward the
+/// Reads pointer input each frame and routes it by game type: the standard game fires on tap toward the
 /// touched half of the screen, Creative4 drags the camera and fires from the scope on release. Any
 /// other game type gets no input here.
 /// </summary>
@@ -63,7 +63,7 @@ public class TouchControls : MonoBehaviour
             return;
         }
 
-        if (gameManager.GameType == GameType.Creative)
+        if (gameManager.GameType == GameType.Standart)
         {
             if (Input.touchCount > 0)
             {

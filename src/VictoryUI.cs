@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using GarvotroAds;
 
 /// <summary>
 /// Victory and prize-chest screen: the reward multiplier counts down until a video is chosen, then

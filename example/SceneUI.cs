@@ -1,0 +1,149 @@
+// The game's canvas: the lobby and in-game HUD, the windows and their buttons.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Example.Builder;
+
+namespace Example
+{
+    public static partial class Scene
+    {
+        static readonly List<object> uiFields = new List<object>();
+        static readonly List<object> creativeFields = new List<object>();
+        static OptionsUI options;
+        static GameObject rateUs;
+        static GameObject newYearPrize;
+        static GameObject dronePowerUp;
+        static GameObject adsButton;
+        static GameObject optionsButton;
+
+        static void Field(string field, object value)
+        {
+            uiFields.Add(field);
+            uiFields.Add(value);
+        }
+
+        static void BuildCanvas()
+        {
+            uiFields.Clear();
+            creativeFields.Clear();
+            canvas.Add<MatchCanvas>();
+            GameObject loading = Canvas("Canvas_Loading", 10);
+            Panel("Loading", loading);
+
+            BuildHud();
+            BuildOptions();
+            BuildShop();
+            BuildUpgrades();
+            BuildVictory();
+            BuildDefeat();
+            BuildChestBox();
+            BuildDaily();
+            BuildDailyReward();
+            BuildRandomPrize();
+            BuildPowerUp();
+            BuildRateUs();
+            BuildFreeNoAds();
+            BuildDevMenu();
+            creativeFields.AddRange(new object[] { "aimButton", Button(canvas, "Aim button", null, 0.4f, 0.02f, 0.6f, 0.09f).Hidden(), "scope", Image(canvas, "Scope", 0, 0, 1, 1).Hidden() });
+
+            moneyLayer = Ui("Money layer", canvas, 0, 0, 1, 1);
+            Field("moneyLayer", moneyLayer);
+            newYearPrize = Obj("New year prize", canvas).Hidden();
+            dronePowerUp = Root("Drone power-up");
+            dronePowerUp.Add<DronePowerUp>("area", Obj("Area", dronePowerUp), "container", Obj("Container", dronePowerUp));
+            dronePowerUp.SetActive(false);
+        }
+
+        static GameObject Window(string name)
+        {
+            GameObject window = Panel(name, canvas);
+            window.Add<Fade>();
+            window.Add<Animator>();
+            return window;
+        }
+
+        static GameObject Preview(GameObject parent)
+        {
+            return Obj("Preview position", parent);
+        }
+
+        static void BuildHud()
+        {
+            GameObject topHalf = Ui("Top half", canvas, 0, 0.8f, 1, 1);
+            Field("topHalf", topHalf);
+            Field("lvlText", Label(topHalf, "Level text", "", 0.35f, 0.6f, 0.65f, 0.9f).gameObject);
+
+            GameObject coinsBar = Ui("Coins bar", topHalf, 0.7f, 0.6f, 0.98f, 0.9f);
+            coinsText = Label(coinsBar, "Coins", "0", 0, 0, 1, 1).gameObject;
+            coinCollectPoint = Ui("Coin collect point", coinsBar);
+            Field("coinsText", coinsText);
+            Field("coinCollectPoint", coinCollectPoint);
+
+            GameObject keyBar = Ui("Key bar", topHalf, 0.02f, 0.6f, 0.3f, 0.9f);
+            List<object> keys = new List<object>();
+            List<object> glows = new List<object>();
+            for (int i = 0; i < 3; i++)
+            {
+                keys.Add(Image(keyBar, "Key " + (i + 1)));
+                glows.Add(Image(keyBar, "Key glow " + (i + 1)).Hidden());
+            }
+            Sprite keyOff = Assets.BlankSprite("key off");
+            keyBar.Add<KeyBar>("gameManagerObject", gameManagerObject, "keyPos", keys.ToArray(), "keyGlow", glows.ToArray(),
+                "keyOn", Assets.BlankSprite("key on"), "keyOff", keyOff);
+            Field("keyBar", keyBar);
+
+            GameObject levelBar = Ui("Level bar", topHalf, 0.25f, 0.3f, 0.75f, 0.55f);
+            List<object> points = new List<object>();
+            for (int i = 0; i < 6; i++)
+            {
+                points.Add(Image(levelBar, "Point " + (i + 1)));
+            }
+            levelBar.Add<LevelBar>("points", points.ToArray(), "winLevel", Assets.BlankSprite("won"), "currentLevel", Assets.BlankSprite("current"),
+                "nextLevel", Assets.BlankSprite("next"), "bossLevel", Assets.BlankSprite("boss"));
+            Field("levelBar", levelBar);
+
+            GameObject tutor = Label(canvas, "Tutor", "点击屏幕射击", 0.3f, 0.3f, 0.7f, 0.35f).gameObject.Hidden();
+            Field("tutor", tutor);
+            Field("prGood", Label(canvas, "Spare the hostages", "不要伤害人质", 0.3f, 0.25f, 0.7f, 0.3f).gameObject.Hidden());
+            Field("noImage", Image(canvas, "No").Hidden());
+            Field("superImage", Image(canvas, "Super").Hidden());
+
+            Field("shopButton", Button(canvas, "Shop button", () => UIManager.OpenShop(), 0.02f, 0.02f, 0.22f, 0.09f).Hidden());
+            adsButton = Button(canvas, "ADS_Button", null, 0.78f, 0.02f, 0.98f, 0.09f);
+            adsButton.Add<Purchase>();
+            adsButton.GetComponent<Button>().onClick.AddListener(() => adsButton.GetComponent<Purchase>().BoughtNoAds());
+            Field("adsButton", adsButton);
+            GameObject freeKeys = Button(canvas, "Free keys button", null, 0.78f, 0.1f, 0.98f, 0.17f).Hidden();
+            freeKeys.Add<FreeKeysButton>();
+            freeKeys.GetComponent<Button>().onClick.AddListener(() => freeKeys.GetComponent<FreeKeysButton>().ShowAd());
+            Field("freeKeyButton", freeKeys);
+            GameObject dailyButton = Button(canvas, "Daily button", () => UIManager.ShowDaily(), 0.02f, 0.1f, 0.22f, 0.17f).Hidden();
+            Image(dailyButton, "ATTENTION_Daily").Hidden();
+            Field("dailyButton", dailyButton);
+            Field("loadingIco", Image(canvas, "Loading icon").Hidden());
+            Field("devMenuBG", Image(canvas, "Dev menu background").Hidden());
+            Field("gunLeft", Obj("Gun left", canvas));
+            Field("gunRight", Obj("Gun right", canvas));
+            Field("coinClaimStartPosition", Ui("Coin claim start", canvas));
+            Field("lastMoney", Label(canvas, "Last money", "", 0.4f, 0.4f, 0.6f, 0.45f).gameObject.Hidden());
+        }
+
+        static void BuildOptions()
+        {
+            GameObject popup = Ui("Options", canvas, 0.02f, 0.5f, 0.4f, 0.72f).Hidden();
+            popup.Add<Image>();
+            options = optionsButton.Add<OptionsUI>(
+                "gameManager", gameManagerObject,
+                "options", popup,
+                "gengduo", Obj("Gengduo", popup),
+                "soundOn", Button(popup, "Sound on", () => options.SetSoundState(false), 0, 0.75f, 1, 1),
+                "soundOff", Button(popup, "Sound off", () => options.SetSoundState(true), 0, 0.75f, 1, 1),
+                "vibroOn", Button(popup, "Vibration on", () => options.SetVibroState(false), 0, 0.5f, 1, 0.75f),
+                "vibroOff", Button(popup, "Vibration off", () => options.SetVibroState(true), 0, 0.5f, 1, 0.75f),
+                "restoreIAP", Button(popup, "Restore purchases", null, 0, 0.25f, 1, 0.5f),
+                "gdprButton", Button(popup, "Privacy", () => options.OpenGdpr(), 0, 0, 1, 0.25f));
+            optionsButton.GetComponent<Button>().onClick.AddListener(() => options.OpenCloseOptions());
+        }
+    }
+}

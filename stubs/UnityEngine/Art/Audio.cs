@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's AudioClip, AudioSource and UnityEngine.Audio's mixer
-// types: no sound is made. A clip has a name and a length; a source keeps its clip and
+// Stand-in for the Unity engine's AudioClip and AudioSource: no sound is made. A clip has a name
+// and a length; a source keeps its clip and
 // settings and counts as playing for the clip's length (scaled by pitch) after Play, or until Stop.
 using System;
 using System.Collections.Generic;
@@ -78,29 +78,6 @@ namespace UnityEngine
             {
                 m_Playing = false;
             }
-        }
-    }
-}
-
-namespace UnityEngine.Audio
-{
-    public class AudioMixerGroup : Object
-    {
-    }
-
-    public class AudioMixer : Object
-    {
-        private readonly Dictionary<string, float> m_Values = new Dictionary<string, float>();
-
-        public bool SetFloat(string name, float value)
-        {
-            m_Values[name] = value;
-            return true;
-        }
-
-        public bool GetFloat(string name, out float value)
-        {
-            return m_Values.TryGetValue(name, out value);
         }
     }
 }

@@ -1,4 +1,4 @@
-// The rate-us prompt, the free no-ads panel and the developer menu.
+// The rate-us prompt, the options popup and the developer menu.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +8,23 @@ namespace Example
 {
     public static partial class Scene
     {
+        static void BuildOptions()
+        {
+            GameObject popup = Ui("Options", canvas, 0.02f, 0.5f, 0.4f, 0.72f).Hidden();
+            popup.Add<Image>();
+            options = optionsButton.Add<OptionsUI>(
+                "gameManager", gameManagerObject,
+                "options", popup,
+                "gengduo", Obj("Gengduo", popup),
+                "soundOn", Button(popup, "Sound on", () => options.SetSoundState(false), 0, 0.75f, 1, 1),
+                "soundOff", Button(popup, "Sound off", () => options.SetSoundState(true), 0, 0.75f, 1, 1),
+                "vibroOn", Button(popup, "Vibration on", () => options.SetVibroState(false), 0, 0.5f, 1, 0.75f),
+                "vibroOff", Button(popup, "Vibration off", () => options.SetVibroState(true), 0, 0.5f, 1, 0.75f),
+                "restoreIAP", Button(popup, "Restore purchases", null, 0, 0.25f, 1, 0.5f),
+                "gdprButton", Button(popup, "Privacy", () => options.OpenGdpr(), 0, 0, 1, 0.25f));
+            optionsButton.GetComponent<Button>().onClick.AddListener(() => options.OpenCloseOptions());
+        }
+
         static void BuildRateUs()
         {
             rateUs = Window("Rate us").Hidden();
@@ -15,49 +32,6 @@ namespace Example
             Button(rateUs, "Rate", () => rate.Rate(), 0.3f, 0.4f, 0.7f, 0.45f);
             Button(rateUs, "Later", () => rate.Later(), 0.3f, 0.3f, 0.7f, 0.35f);
             Button(rateUs, "Close", () => rate.Close(), 0.85f, 0.9f, 0.98f, 0.95f);
-        }
-
-        static void BuildFreeNoAds()
-        {
-            GameObject bonusButton = Button(canvas, "Free no-ads button", null, 0.78f, 0.18f, 0.98f, 0.25f).Hidden();
-            bonusButton.Add<FreeNoAdsButton>("attention", Image(bonusButton, "Attention").Hidden());
-            GameObject panel = Panel("Free no-ads", canvas).Hidden();
-            panel.Add<FadeInOutUI>();
-            GameObject widget = Panel("Free no-ads widget", canvas).Hidden();
-            widget.Add<FadeInOutUI>();
-            FreeNoAdsClaim claim = widget.Add<FreeNoAdsClaim>();
-            GameObject moneyIcons = Ui("Money icons", panel, 0.05f, 0.5f, 0.95f, 0.6f);
-            GameObject moneyShadow = Ui("Money shadow", panel, 0.05f, 0.5f, 0.95f, 0.6f);
-            for (int i = 0; i < 6; i++)
-            {
-                GameObject icon = Ui("Stage " + (i + 1), moneyIcons, i / 6f, 0, (i + 1) / 6f, 1);
-                Label(icon, "Prize", "", 0, 0, 1, 1);
-                Ui("Coin start", icon);
-                Image(moneyShadow, "Shadow " + (i + 1), i / 6f, 0, (i + 1) / 6f, 1);
-            }
-            FreeNoAds freeNoAds = panel.Add<FreeNoAds>();
-            GameObject progress = Image(panel, "Progress bar", 0.05f, 0.4f, 0.95f, 0.45f);
-            Set(freeNoAds,
-                "noAdsFreeWidget", widget,
-                "countText", Label(panel, "Count", "", 0.3f, 0.7f, 0.7f, 0.75f),
-                "progressBar", progress,
-                "progressBarTop", Image(progress, "Top", 0, 0, 1, 1),
-                "claimButton", Button(panel, "Claim", () => freeNoAds.Claim(), 0.3f, 0.2f, 0.7f, 0.25f),
-                "freeNoAdsButton", bonusButton,
-                "coinCollectPoint", coinCollectPoint,
-                "moneyLayer", Ui("Money layer", panel, 0, 0, 1, 1),
-                "mainMoneyBar", coinsText.transform.parent.gameObject,
-                "moneyText", Label(panel, "Coins", "", 0.7f, 0.92f, 0.98f, 0.97f),
-                "moneyIcons", moneyIcons,
-                "moneyShadow", moneyShadow);
-            Button(panel, "Close", () => panel.GetComponent<FadeInOutUI>().FadeOut(), 0.85f, 0.9f, 0.98f, 0.95f);
-            Set(claim,
-                "button", Button(widget, "Claim no ads", () => claim.Claim(), 0.3f, 0.3f, 0.7f, 0.35f),
-                "freeNoAdsButton", bonusButton,
-                "buyNoAdsButton", adsButton);
-            bonusButton.GetComponent<Button>().onClick.AddListener(() => panel.SetActive(true));
-            Field("bonusButton", bonusButton);
-            Field("bonusWidget", widget);
         }
 
         static void BuildDevMenu()

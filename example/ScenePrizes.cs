@@ -1,4 +1,4 @@
-// The chest room, the random prize and the power-up window.
+// The chest room, the random prize, the power-up window and the drone power-up.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,6 +65,13 @@ namespace Example
             Button(window, "Speed by video", () => powerUp.PowerUpAd(), 0.3f, 0.3f, 0.7f, 0.35f);
             Button(window, "Close", () => UIManager.ClosePowerUp(), 0.85f, 0.9f, 0.98f, 0.95f);
             Field("powerUp", window);
+        }
+
+        static void BuildDrone()
+        {
+            dronePowerUp = Root("Drone power-up");
+            dronePowerUp.Add<DronePowerUp>("area", Obj("Area", dronePowerUp), "container", Obj("Container", dronePowerUp));
+            dronePowerUp.SetActive(false);
         }
     }
 }

@@ -50,9 +50,7 @@ namespace Example
             moneyLayer = Ui("Money layer", canvas, 0, 0, 1, 1);
             Field("moneyLayer", moneyLayer);
             newYearPrize = Obj("New year prize", canvas).Hidden();
-            dronePowerUp = Root("Drone power-up");
-            dronePowerUp.Add<DronePowerUp>("area", Obj("Area", dronePowerUp), "container", Obj("Container", dronePowerUp));
-            dronePowerUp.SetActive(false);
+            BuildDrone();
         }
 
         static GameObject Window(string name)
@@ -127,23 +125,6 @@ namespace Example
             Field("gunRight", Obj("Gun right", canvas));
             Field("coinClaimStartPosition", Ui("Coin claim start", canvas));
             Field("lastMoney", Label(canvas, "Last money", "", 0.4f, 0.4f, 0.6f, 0.45f).gameObject.Hidden());
-        }
-
-        static void BuildOptions()
-        {
-            GameObject popup = Ui("Options", canvas, 0.02f, 0.5f, 0.4f, 0.72f).Hidden();
-            popup.Add<Image>();
-            options = optionsButton.Add<OptionsUI>(
-                "gameManager", gameManagerObject,
-                "options", popup,
-                "gengduo", Obj("Gengduo", popup),
-                "soundOn", Button(popup, "Sound on", () => options.SetSoundState(false), 0, 0.75f, 1, 1),
-                "soundOff", Button(popup, "Sound off", () => options.SetSoundState(true), 0, 0.75f, 1, 1),
-                "vibroOn", Button(popup, "Vibration on", () => options.SetVibroState(false), 0, 0.5f, 1, 0.75f),
-                "vibroOff", Button(popup, "Vibration off", () => options.SetVibroState(true), 0, 0.5f, 1, 0.75f),
-                "restoreIAP", Button(popup, "Restore purchases", null, 0, 0.25f, 1, 0.5f),
-                "gdprButton", Button(popup, "Privacy", () => options.OpenGdpr(), 0, 0, 1, 0.25f));
-            optionsButton.GetComponent<Button>().onClick.AddListener(() => options.OpenCloseOptions());
         }
     }
 }

@@ -1,0 +1,53 @@
+// The free no-ads panel, its button and the widget that grants no-ads.
+using UnityEngine;
+using UnityEngine.UI;
+using static Example.Builder;
+
+namespace Example
+{
+    public static partial class Scene
+    {
+        static void BuildFreeNoAds()
+        {
+            GameObject bonusButton = Button(canvas, "Free no-ads button", null, 0.78f, 0.18f, 0.98f, 0.25f).Hidden();
+            bonusButton.Add<FreeNoAdsButton>("attention", Image(bonusButton, "Attention").Hidden());
+            GameObject panel = Panel("Free no-ads", canvas).Hidden();
+            panel.Add<FadeInOutUI>();
+            GameObject widget = Panel("Free no-ads widget", canvas).Hidden();
+            widget.Add<FadeInOutUI>();
+            FreeNoAdsClaim claim = widget.Add<FreeNoAdsClaim>();
+            GameObject moneyIcons = Ui("Money icons", panel, 0.05f, 0.5f, 0.95f, 0.6f);
+            GameObject moneyShadow = Ui("Money shadow", panel, 0.05f, 0.5f, 0.95f, 0.6f);
+            for (int i = 0; i < 6; i++)
+            {
+                GameObject icon = Ui("Stage " + (i + 1), moneyIcons, i / 6f, 0, (i + 1) / 6f, 1);
+                Label(icon, "Prize", "", 0, 0, 1, 1);
+                Ui("Coin start", icon);
+                Image(moneyShadow, "Shadow " + (i + 1), i / 6f, 0, (i + 1) / 6f, 1);
+            }
+            FreeNoAds freeNoAds = panel.Add<FreeNoAds>();
+            GameObject progress = Image(panel, "Progress bar", 0.05f, 0.4f, 0.95f, 0.45f);
+            Set(freeNoAds,
+                "noAdsFreeWidget", widget,
+                "countText", Label(panel, "Count", "", 0.3f, 0.7f, 0.7f, 0.75f),
+                "progressBar", progress,
+                "progressBarTop", Image(progress, "Top", 0, 0, 1, 1),
+                "claimButton", Button(panel, "Claim", () => freeNoAds.Claim(), 0.3f, 0.2f, 0.7f, 0.25f),
+                "freeNoAdsButton", bonusButton,
+                "coinCollectPoint", coinCollectPoint,
+                "moneyLayer", Ui("Money layer", panel, 0, 0, 1, 1),
+                "mainMoneyBar", coinsText.transform.parent.gameObject,
+                "moneyText", Label(panel, "Coins", "", 0.7f, 0.92f, 0.98f, 0.97f),
+                "moneyIcons", moneyIcons,
+                "moneyShadow", moneyShadow);
+            Button(panel, "Close", () => panel.GetComponent<FadeInOutUI>().FadeOut(), 0.85f, 0.9f, 0.98f, 0.95f);
+            Set(claim,
+                "button", Button(widget, "Claim no ads", () => claim.Claim(), 0.3f, 0.3f, 0.7f, 0.35f),
+                "freeNoAdsButton", bonusButton,
+                "buyNoAdsButton", adsButton);
+            bonusButton.GetComponent<Button>().onClick.AddListener(() => panel.SetActive(true));
+            Field("bonusButton", bonusButton);
+            Field("bonusWidget", widget);
+        }
+    }
+}

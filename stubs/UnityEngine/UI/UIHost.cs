@@ -13,8 +13,8 @@
 //       suffix, topmost first, a pressable one preferred
 //   IEnumerable<string> UIHost.Describe(bool all = false)  the screen: one line per UI object
 //       under an active Canvas, indented by depth; texts, buttons and their state, toggles,
-//       dropdowns, inputs and partial fills (all: every object, with image sprites). Subtrees
-//       whose CanvasGroup alpha is 0 are invisible and left out.
+//       dropdowns, inputs, image sprites and partial fills (all: every object, images without
+//       sprites too). Subtrees whose CanvasGroup alpha is 0 are invisible and left out.
 //   GameObject UIHost.TopAt(Vector2 screenPos)  the topmost UI raycast target there, or null
 //   IEnumerable<Graphic> UIHost.HitsAt(Vector2 screenPos)  every raycast target there, topmost first
 //   Rect UIHost.ScreenRect(GameObject go)  its rect in screen pixels
@@ -497,6 +497,8 @@ namespace UnityEngine.UI
             {
                 if (all)
                     parts.Add("(image" + (img.enabled ? "" : " off") + (img.sprite != null ? " " + img.sprite.name : "") + ")");
+                else if (img.enabled && img.sprite != null)
+                    parts.Add("(" + img.sprite.name + ")");
                 if (img.enabled && img.fillAmount < 1f)
                     parts.Add("fill " + Mathf.RoundToInt(img.fillAmount * 100f) + "%");
             }

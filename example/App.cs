@@ -53,6 +53,7 @@ quit                  quit";
             Input.HostReset();
             AndroidHost.Reset();
             AndroidHost.Channel = channel;
+            UnityEngine.Purchasing.StoreHost.Reset();
             EngineHost.DataPath = DataPath;
             EngineHost.SceneLoader = index => Scene.Build();
             Assets.Register();
@@ -163,6 +164,10 @@ quit                  quit";
                 screen.AppendLine("state " + GameManager.gameManager.GetComponent<GameManager>().GameState
                     + " | level " + (values.MainLevel + 1) + " | coins " + values.Coins + " | keys " + values.Keys
                     + " | stage " + values.StageLevel + " | world " + values.WorldId);
+                Player player = GameManager.gameManager.GetComponent<GameManager>().GetPlayer.GetComponent<Player>();
+                GameObject gun = Builder.Get<GameObject>(player, "leftCannon");
+                screen.AppendLine("player: gun " + (gun != null ? gun.name.Replace(" left(Clone)", "") : "none")
+                    + " | rocket " + (player.GetBullet() != null ? player.GetBullet().name : "none"));
             }
             screen.AppendLine("sdk: " + AndroidHost.Describe());
             foreach (string line in UIHost.Describe())

@@ -43,8 +43,8 @@ namespace Example
         static GameObject Gun(string name)
         {
             GameObject gun = Prefab(name);
-            Obj("Cannon left", gun).Add<Animator>();
-            Obj("Cannon right", gun).Add<Animator>();
+            Obj(name + " left", gun).Add<Animator>();
+            Obj(name + " right", gun).Add<Animator>();
             gun.Add<ShopItem>("itemImage", BlankSprite(name), "shopPreviewItem", Preview(name));
             return gun;
         }
@@ -66,7 +66,9 @@ namespace Example
         static GameObject Preview(string name)
         {
             GameObject preview = Prefab(name + " preview");
-            preview.Add<ItemView>("shopView", Obj("Shop view", preview), "powerUpView", Obj("Power-up view", preview).Hidden());
+            GameObject powerUpView = Obj("Power-up view", preview);
+            powerUpView.Add<PowerUpItemView>();
+            preview.Add<ItemView>("shopView", Obj("Shop view", preview), "powerUpView", powerUpView.Hidden());
             return preview;
         }
 
@@ -75,8 +77,10 @@ namespace Example
             GameObject money = Prefab("Money");
             money.AddComponent<RectTransform>();
             money.Add<Image>().raycastTarget = false;
+            // Screen pixels per second; the coin turns fully toward the coin counter within its duration.
             money.Add<MoneyMove>(
-                "directionChange", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0)),
+                "speed", 3000f,
+                "directionChange", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)),
                 "speedChange", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)));
             return money;
         }

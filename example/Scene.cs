@@ -31,6 +31,8 @@ namespace Example
             // The options sit before the GameManager: LoadGame sets their switches at its Start.
             canvas = Canvas("Canvas");
             optionsButton = Button(canvas, "Options button", null, 0.02f, 0.72f, 0.12f, 0.78f);
+            // The SDK starts before the GameManager: LoadGame hides the banner of a no-ads save.
+            BuildSdk();
             gameManagerObject = Root("GameManager");
             gameManagerObject.Add<MainValues>();
             gameManagerObject.Add<LoadSave>();
@@ -52,8 +54,9 @@ namespace Example
             mainCamera.Add<CameraShake>();
             GameObject cameraLookAt = Obj("CameraLookAt", rotationCenter, 0, 0, 0);
 
-            GameObject leftPivot = Obj("LeftPivot", player, -1.2f, 8.4f, 8.6f);
-            GameObject rightPivot = Obj("RightPivot", player, 1.2f, 8.4f, 8.6f);
+            // The guns sit just below the camera's view and go with it (a boss level lowers it).
+            GameObject leftPivot = Obj("LeftPivot", mainCamera, -1.2f, -0.3f, 2.1f);
+            GameObject rightPivot = Obj("RightPivot", mainCamera, 1.2f, -0.3f, 2.1f);
             GameObject shotPoint = Obj("ShotPoint", leftPivot, 0, 0, 1);
             GameObject shotPointSecond = Obj("ShotPoint", rightPivot, 0, 0, 1);
             GameObject rockets = Root("Rockets");
@@ -83,6 +86,25 @@ namespace Example
                 "levelFloorCubePrefab", Levels.FloorCube(),
                 "levelContainer", levelContainer);
 
+            colorScheme.Add<ChangeColorScheme>(
+                "materials", new object[] { Assets.BlankMaterial("Ground"), Assets.BlankMaterial("Back") },
+                "schemes", new object[] { Scheme(Color.cyan, Color.white), Scheme(Color.magenta, Color.yellow), Scheme(Color.green, Color.gray) });
+
+            GameObject shopCamera = Root("ShopCamera");
+            shopCamera.transform.position = new Vector3(0, 100, -5);
+            // Drawn over the main camera: UIManager takes it as Camera.allCameras[1].
+            shopCamera.Add<Camera>("depth", 1f);
+            shopCamera.Add<PropsMovement>();
+            shopItems = Root("ShopItems");
+            shopItems.transform.position = new Vector3(0, 100, 0);
+            shopItems.Add<ShopItemRotate>();
+
+            Root("UISquareManager").Add<UISquareManager>();
+            Root("EventSystem").Add<UnityEngine.EventSystems.EventSystem>();
+        }
+
+        static void BuildSdk()
+        {
             GameObject sdk = Root("SDK");
             GameObject tips = Obj("Tips", sdk);
             Obj("Text", tips).Add<Text>();
@@ -91,19 +113,6 @@ namespace Example
                 "banner_", Obj("Banner", sdk).Hidden(),
                 "native_", Obj("Native", sdk).Hidden(),
                 "inter_", Obj("Inter", sdk).Hidden());
-
-            colorScheme.Add<ChangeColorScheme>(
-                "materials", new object[] { Assets.BlankMaterial("Ground"), Assets.BlankMaterial("Back") },
-                "schemes", new object[] { Scheme(Color.cyan, Color.white), Scheme(Color.magenta, Color.yellow), Scheme(Color.green, Color.gray) });
-
-            GameObject shopCamera = Root("ShopCamera");
-            shopCamera.transform.position = new Vector3(0, 100, -5);
-            shopCamera.Add<Camera>("enabled", false);
-            shopCamera.Add<PropsMovement>();
-            Root("ShopItems").Add<ShopItemRotate>();
-
-            Root("UISquareManager").Add<UISquareManager>();
-            Root("EventSystem").Add<UnityEngine.EventSystems.EventSystem>();
         }
 
         static ChangeColorScheme.ColorScheme Scheme(params Color[] colors)
@@ -138,7 +147,8 @@ namespace Example
                 "audioManager", audioManager,
                 "rateUs", rateUs,
                 "newYearPrize", newYearPrize,
-                "dronePowerUp", dronePowerUp);
+                "dronePowerUp", dronePowerUp,
+                "devMenu", true);
             gameManagerObject.Add<UIManager>(uiFields.ToArray());
             gameManagerObject.Add<AnalyticsModule>();
             gameManagerObject.Add<TouchControls>("fireRate", 0.3f);

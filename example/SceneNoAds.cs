@@ -1,5 +1,7 @@
-// The free no-ads panel, its button and the widget that grants no-ads.
+// The free no-ads panel, its button and the widget that grants no-ads; the store's no-ads product;
+// the channel SDK's ad and channel objects on the windows; reminders and the Umeng lifecycle.
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using static Example.Builder;
 
@@ -7,8 +9,12 @@ namespace Example
 {
     public static partial class Scene
     {
+        // The store's product that removes the ads (ADS_Button's IAPButton).
+        const string NoAdsProduct = "noads";
+
         static void BuildFreeNoAds()
         {
+            // Hidden until the lobby shows it: its OnEnable reads MainValues, which starts later.
             GameObject bonusButton = Button(canvas, "Free no-ads button", null, 0.78f, 0.18f, 0.98f, 0.25f).Hidden();
             bonusButton.Add<FreeNoAdsButton>("attention", Image(bonusButton, "Attention").Hidden());
             GameObject panel = Panel("Free no-ads", canvas).Hidden();
@@ -48,6 +54,48 @@ namespace Example
             bonusButton.GetComponent<Button>().onClick.AddListener(() => panel.SetActive(true));
             Field("bonusButton", bonusButton);
             Field("bonusWidget", widget);
+
+            BuildStore();
+            BuildChannelAds();
+            BuildServices();
+        }
+
+        // A restored purchase arrives with no button pressed: the store's listener restores no-ads,
+        // and Purchase.RestoreNoAds hides the banner through the AppLovin object.
+        static void BuildStore()
+        {
+            GameObject appLovin = Root("AppLovin");
+            appLovin.Add<AppLovinMAX>("gameManager", gameManagerObject);
+            Purchase purchase = adsButton.GetComponent<Purchase>();
+            appLovin.Add<IAPListener>().onPurchaseComplete.AddListener(product => purchase.RestoreNoAds());
+        }
+
+        // The channel SDK's parts on the windows: "more games" (OPPO) and the contact line in the
+        // options, a banner and a native ad on the defeat screen, an interstitial as the chest room
+        // opens. The test channel's rewarded videos answer with the inspector's value.
+        static void BuildChannelAds()
+        {
+            GameObject sdk = GameObject.Find("SDK");
+            sdk.Add<SDK>("video", SDK.Video_.Finish);
+            Transform options = canvas.transform.Find("Options");
+            GameObject moreGames = options.Find("Gengduo").gameObject;
+            openGame more = moreGames.Add<openGame>();
+            moreGames.Add<Image>();
+            moreGames.Add<Button>().onClick.AddListener(() => more.openClick());
+            Label(options.gameObject, "Contact", "客服邮箱: service@games.example", 0, -0.2f, 1, 0).gameObject.Add<Contanct>();
+            GameObject defeat = canvas.transform.Find("Game over").gameObject;
+            defeat.Add<bannerControl>();
+            defeat.Add<NavdtionControl>();
+            canvas.transform.Find("Chest box").gameObject.Add<InsterControl>();
+        }
+
+        // Reminders when the player leaves the app; Umeng hears pause, resume and quit. The Umeng
+        // callback sits on the SDK object, which outlives a scene reload until the next SDK replaces
+        // it.
+        static void BuildServices()
+        {
+            Root("LocalNotificationManager").Add<LocalNotificationManager>();
+            GameObject.Find("SDK").Add<UmengAndroidLifeCycleCallBack>();
         }
     }
 }

@@ -8,32 +8,52 @@ namespace Example
 {
     public static partial class Scene
     {
+        // The turntable in front of "ShopCamera" that shows the equipped item (made in BuildWorld).
+        static GameObject shopItems;
+        static GameObject shopWindow;
+
         static void BuildShop()
         {
             GameObject shop = Window("Shop");
+            shopWindow = shop;
             shop.GetComponent<CanvasGroup>().blocksRaycasts = false;
             ShopUI shopUI = shop.Add<ShopUI>();
-            GameObject gunsTab = Button(shop, "Guns tab", () => shopUI.OpenGunsTab(), 0.05f, 0.85f, 0.45f, 0.9f);
-            gunsTab.Add<ButtonUI>("buttonOn", Obj("On", gunsTab), "buttonOff", Obj("Off", gunsTab).Hidden());
-            GameObject bulletsTab = Button(shop, "Rockets tab", () => shopUI.OpenBulletsTab(), 0.55f, 0.85f, 0.95f, 0.9f);
-            bulletsTab.Add<ButtonUI>("buttonOn", Obj("On", bulletsTab).Hidden(), "buttonOff", Obj("Off", bulletsTab));
+            GameObject gunsTab = Tab(shop, "Guns", () => shopUI.OpenGunsTab(), true, 0.05f, 0.45f);
+            GameObject bulletsTab = Tab(shop, "Rockets", () => shopUI.OpenBulletsTab(), false, 0.55f, 0.95f);
+
             List<object> cells = new List<object>();
-            GameObject grid = Ui("Cells", shop, 0.05f, 0.3f, 0.95f, 0.6f);
+            GameObject grid = Ui("Cells", shop, 0.05f, 0.3f, 0.95f, 0.7f);
             for (int i = 0; i < 9; i++)
             {
                 int id = i;
-                GameObject cell = Button(grid, "Cell " + (i + 1), () => shopUI.NewCellSelected(id), (i % 3) / 3f, 0.66f - (i / 3) / 3f, (i % 3 + 1) / 3f, 1 - (i / 3) / 3f);
-                Image(cell, "Item");
-                Image(cell, "Selected").Hidden();
-                cells.Add(cell);
+                cells.Add(Button(grid, "Cell " + (i + 1), () => shopUI.NewCellSelected(id), (i % 3) / 3f, 0.66f - (i / 3) / 3f, (i % 3 + 1) / 3f, 1 - (i / 3) / 3f));
             }
+            GameObject selectedCell = Image(grid, "Selected cell", 0, 0.66f, 1 / 3f, 1).Hidden();
+            selectedCell.GetComponent<Image>().sprite = Assets.BlankSprite("selected");
+
             List<object> dots = new List<object>();
             for (int i = 0; i < 3; i++)
             {
-                dots.Add(Image(shop, "Dot " + (i + 1)));
+                dots.Add(Image(shop, "Dot " + (i + 1), 0.44f + i * 0.05f, 0.72f, 0.46f + i * 0.05f, 0.74f));
             }
+
             GameObject adButtons = Ui("Ad buttons", shop, 0.05f, 0.1f, 0.95f, 0.25f);
-            GameObject moneyText = Label(shop, "Shop coins", "0", 0.7f, 0.92f, 0.98f, 0.97f).gameObject;
+            GameObject buyButton = Button(adButtons, "Buy", () => shopUI.BuyRandomForMoney(), 0, 0, 0.5f, 1);
+            GameObject priceText = Label(buyButton, "Price", "", 0, 0, 1, 1).gameObject;
+            GameObject coinsBar = Ui("Shop coins bar", shop, 0.7f, 0.92f, 0.98f, 0.97f);
+            GameObject coinsInShop = Label(coinsBar, "Shop coins", "0", 0, 0, 1, 1).gameObject;
+
+            // The first attention icon sits on the lobby's shop button, the others on the tabs.
+            Sprite attention = Assets.BlankSprite("attention");
+            GameObject shopButton = canvas.transform.Find("Shop button").gameObject;
+            List<object> attentionIcons = new List<object>();
+            foreach (GameObject holder in new[] { shopButton, gunsTab, bulletsTab })
+            {
+                GameObject icon = Image(holder, "Attention", 0.8f, 0.8f, 1, 1).Hidden();
+                icon.GetComponent<Image>().sprite = attention;
+                attentionIcons.Add(icon);
+            }
+
             Set(shopUI,
                 "gameManagerObject", gameManagerObject,
                 "gunsTab", gunsTab,
@@ -42,25 +62,42 @@ namespace Example
                 "cells", cells.ToArray(),
                 "tabNameText", Label(shop, "Tab name", "", 0.2f, 0.75f, 0.8f, 0.8f),
                 "dotList", dots.ToArray(),
+                "mainDotColor", new Color(189 / 255f, 158 / 255f, 225 / 255f),
+                "secondDotColor", new Color(96 / 255f, 46 / 255f, 194 / 255f),
                 "adButtons", adButtons,
-                "buyButton", Button(adButtons, "Buy", () => shopUI.BuyRandomForMoney(), 0, 0, 0.5f, 1),
+                "buyButton", buyButton,
                 "adButtton", Button(adButtons, "Get by video", () => shopUI.ShowAd(), 0.5f, 0, 1, 1),
-                "attentionIcons", new object[] { Image(canvas, "Shop attention").Hidden(), Image(gunsTab, "Attention").Hidden(), Image(bulletsTab, "Attention").Hidden() },
+                "attentionIcons", attentionIcons.ToArray(),
                 "unlockAsPlay", Label(shop, "Unlock as you play", "继续游戏解锁", 0.2f, 0.15f, 0.8f, 0.2f).gameObject,
-                "shopPreviewPosition", Preview(shop),
-                "moneyText", moneyText,
+                "shopPreviewPosition", shopItems,
+                "moneyText", priceText,
                 "gunsPrice", new object[] { 100, 200, 400, 800, 1500, 2500, 4000, 6000 },
                 "ammoPrice", new object[] { 100, 200, 400, 800, 1500, 2500, 4000, 6000 },
                 "lockedCell", Assets.BlankSprite("locked"),
-                "selectedCell", Image(shop, "Selected cell").Hidden());
+                "selectedCell", selectedCell);
             Field("shop", shop);
-            Field("coinsTextInShop", moneyText);
+            Field("coinsTextInShop", coinsInShop);
             shop.Add<SwipeInput>();
+        }
+
+        // A main tab: its "on" and "off" looks are two buttons of the same name, one shown at a time.
+        static GameObject Tab(GameObject shop, string name, UnityEngine.Events.UnityAction open, bool on, float xMin, float xMax)
+        {
+            GameObject tab = Ui(name + " tab", shop, xMin, 0.85f, xMax, 0.9f);
+            GameObject buttonOn = Button(tab, name, open, 0, 0, 1, 1);
+            Label(buttonOn, "State", "on", 0, 0, 1, 1);
+            GameObject buttonOff = Button(tab, name, open, 0, 0, 1, 1);
+            Label(buttonOff, "State", "off", 0, 0, 1, 1);
+            (on ? buttonOff : buttonOn).SetActive(false);
+            tab.Add<ButtonUI>("buttonOn", buttonOn, "buttonOff", buttonOff);
+            return tab;
         }
 
         static void BuildUpgrades()
         {
+            // It stays on in the lobby while the shop is open, so it lies under the shop.
             GameObject window = Ui("Upgrade window", canvas, 0.25f, 0.02f, 0.75f, 0.17f).Hidden();
+            window.transform.SetSiblingIndex(shopWindow.transform.GetSiblingIndex());
             UpgradeButtonsUI upgrades = window.Add<UpgradeButtonsUI>();
             GameObject money = Ui("Money row", window, 0, 0, 0.5f, 1);
             GameObject power = Ui("Power row", window, 0.5f, 0, 1, 1);

@@ -45,7 +45,7 @@ namespace Example
             BuildRateUs();
             BuildFreeNoAds();
             BuildDevMenu();
-            creativeFields.AddRange(new object[] { "aimButton", Button(canvas, "Aim button", null, 0.4f, 0.02f, 0.6f, 0.09f).Hidden(), "scope", Image(canvas, "Scope", 0, 0, 1, 1).Hidden() });
+            BuildCreative();
 
             moneyLayer = Ui("Money layer", canvas, 0, 0, 1, 1);
             Field("moneyLayer", moneyLayer);
@@ -108,9 +108,12 @@ namespace Example
             Field("superImage", Image(canvas, "Super").Hidden());
 
             Field("shopButton", Button(canvas, "Shop button", () => UIManager.OpenShop(), 0.02f, 0.02f, 0.22f, 0.09f).Hidden());
-            adsButton = Button(canvas, "ADS_Button", null, 0.78f, 0.02f, 0.98f, 0.09f);
-            adsButton.Add<Purchase>();
-            adsButton.GetComponent<Button>().onClick.AddListener(() => adsButton.GetComponent<Purchase>().BoughtNoAds());
+            // The lobby shows it while no-ads is not owned; its image shows once the store is ready.
+            // A press asks the store, and only a completed purchase grants no-ads.
+            adsButton = Button(canvas, "ADS_Button", null, 0.78f, 0.02f, 0.98f, 0.09f).Hidden();
+            adsButton.GetComponent<Image>().enabled = false;
+            Purchase purchase = adsButton.Add<Purchase>();
+            adsButton.Add<UnityEngine.Purchasing.IAPButton>("productId", NoAdsProduct).onPurchaseComplete.AddListener(product => purchase.BoughtNoAds());
             Field("adsButton", adsButton);
             GameObject freeKeys = Button(canvas, "Free keys button", null, 0.78f, 0.1f, 0.98f, 0.17f).Hidden();
             freeKeys.Add<FreeKeysButton>();

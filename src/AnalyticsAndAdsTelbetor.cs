@@ -49,10 +49,13 @@ public static class AnalyticsAndAdsTelbetor
 
     public static void HideBanner()
     {
+        SDK.Instance.Banner("2");
     }
 
     public static void ShowInterstitial()
     {
+        MainValues.mainValues.LastAdTime = Time.time;
+        SDK.Instance.Inters();
     }
 
     public static bool IsRewardedVideoAvailable()

@@ -216,6 +216,7 @@ public class AppLovinMAX : MonoBehaviour
 
     public void HideBanner()
     {
+        AnalyticsAndAdsTelbetor.HideBanner();
     }
 
     public void ShowBanner()

@@ -388,8 +388,9 @@ public class DailyReward : MonoBehaviour
             Daily.MoneyEarned(prizeCoins);
         }
         gameManager.gameObject.GetComponent<UIManager>().UpdateCoinText();
-        // Waits so the coin animation can play before the window closes.
+        // Waits so the coins can land before the save and the window closes.
         yield return new WaitForSeconds(1f);
+        gameManager.GetComponent<LoadSave>().SaveGame();
         MainValues.mainValues.GetComponent<UIManager>().CloseDailyReward();
     }
 

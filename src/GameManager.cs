@@ -241,6 +241,13 @@ public class GameManager : MonoBehaviour
         {
             StartCoroutine(Win()); // Начинаем корутин Win().
         }
+
+        // The drone flies once a level, from the moment play starts.
+        if (GameState == GameState.InGame && !dronePowerUpEnableOnLevel)
+        {
+            dronePowerUpEnableOnLevel = true;
+            dronePowerUp.SetActive(true);
+        }
     }
 
     /// <summary>
@@ -526,6 +533,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void DevsResetGameDate()
     {
+        levelLoaded = false;
         GameState = GameState.Win;
         goodMan = 0;
         badMan = 0;
@@ -638,6 +646,7 @@ public class GameManager : MonoBehaviour
                 Destroy(obj);
         }
 
+        levelLoaded = false;
         GameState = GameState.Win;
         goodMan = 0;
         badMan = 0;

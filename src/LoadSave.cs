@@ -807,8 +807,6 @@ public class LoadSave : MonoBehaviour
         mainValues.IsFreeNoADs = false;
 
         mainValues.ClaimPrize.Clear();
-
-        mainValues.ClaimPrizeSize.Clear();
     }
 
     /// <summary>

@@ -67,6 +67,7 @@ public sealed class LocalNotificationManager : GarvotroSingleMonoBehaviour<Local
     /// </summary>
     private void SendLocalNotification(string title, string message, DateTime trigger, bool isRepeatDay)
     {
+        NotificationService.Schedule(ChannelId, title, message, trigger, isRepeatDay);
     }
 
     /// <summary>

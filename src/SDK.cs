@@ -411,5 +411,6 @@ public class SDK : ADListener
         }
         AReward.ADData R = RewardCallback.Dequeue();
         R.SuccesscCallback?.Invoke(code=="1"?true:false, R.OperValue);
+        if (code == "1") UIManager.ui.AddViewToFreeNoAds(1);
     }
 }

@@ -113,6 +113,7 @@ public class UIManager : MonoBehaviour
 			SetTutorState(true);
 
 			shopButton.SetActive(true);
+			bonusButton.SetActive(true);
 			if (!mainValues.NoAds && !MainValues.mainValues.IsFreeNoADs)
 			{
 				adsButton.SetActive(true);
@@ -769,5 +770,7 @@ public class UIManager : MonoBehaviour
 
 	public void AddViewToFreeNoAds(int value)
 	{
+		// The free no-ads panel counts each watched video, also while it is hidden.
+		for (int i = 0; i < value; i++) FindObjectOfType<FreeNoAds>(true).Add();
 	}
 }

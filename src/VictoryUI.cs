@@ -194,6 +194,9 @@ public class VictoryUI : MonoBehaviour
 
     public void ShowPrizeAdButton()
     {
+        // The prize comes up: the next epic gun, or coins, and its video button.
+        ShowFillBoxNewPrize();
+        prizeAdButton.gameObject.SetActive(true);
         if (AnalyticsAndAdsTelbetor.IsRewardedVideoAvailable())
         {
             prizeAdButton.interactable = true;

@@ -190,10 +190,8 @@ public class FreeNoAds : MonoBehaviour
     public void ResetCount()
     {
         MainValues.mainValues.CountFreeNoADs = 0;
-        // Both prize lists are emptied; MoneyPrize below rebuilds ClaimPrize, but ClaimPrizeSize
-        // has to be refilled elsewhere before any prize text or claim reads it.
+        // The claimed flags are emptied and MoneyPrize below rebuilds them; the prize sizes stay.
         MainValues.mainValues.ClaimPrize.Clear();
-        MainValues.mainValues.ClaimPrizeSize.Clear();
         countText.text = MainValues.mainValues.CountFreeNoADs + "/" + MainValues.mainValues.NeedToWatchAds;
         UpdateProgressBar();
         MoneyPrize();

@@ -108,6 +108,7 @@ namespace Tests
             game.Run("click Hidden button", "click Open all", "click Reset free no ads", "click Reset game", "wait 2");
             Assert.All(TestGame.Values.LegendaryGunsList.Concat(TestGame.Values.EpicBulletsList), item => Assert.True(item.GetComponent<ShopItem>().ItemOpen));
             Assert.Equal(0, TestGame.Values.CountFreeNoADs);
+            Assert.Equal(6, TestGame.Values.ClaimPrizeSize.Count);
             Assert.False(TestGame.Values.IsFreeNoADs);
             Assert.Equal(0, TestGame.Manager.GetLevel);
             Assert.True(TestGame.Manager.FirstStart);

@@ -1,6 +1,6 @@
 // Stand-in for the Adjust SDK helpers that the session and attribution records use:
 // AdjustUtils (the JSON key names, map and JSON lookups, the jsonResponse dictionary and its
-// compact text) and AdjustAttribution (the attribution record, built from a JSON string or a map).
+// compact text) and AdjustAttribution (the attribution record, built from a JSON string).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -151,21 +151,6 @@ namespace com.adjust.sdk
             clickLabel = AdjustUtils.GetJsonString(node, AdjustUtils.KeyClickLabel);
             trackerName = AdjustUtils.GetJsonString(node, AdjustUtils.KeyTrackerName);
             trackerToken = AdjustUtils.GetJsonString(node, AdjustUtils.KeyTrackerToken);
-        }
-
-        public AdjustAttribution(Dictionary<string, string> map)
-        {
-            if (map == null)
-            {
-                return;
-            }
-            adid = AdjustUtils.TryGetValue(map, AdjustUtils.KeyAdid);
-            network = AdjustUtils.TryGetValue(map, AdjustUtils.KeyNetwork);
-            adgroup = AdjustUtils.TryGetValue(map, AdjustUtils.KeyAdgroup);
-            creative = AdjustUtils.TryGetValue(map, AdjustUtils.KeyCreative);
-            clickLabel = AdjustUtils.TryGetValue(map, AdjustUtils.KeyClickLabel);
-            trackerName = AdjustUtils.TryGetValue(map, AdjustUtils.KeyTrackerName);
-            trackerToken = AdjustUtils.TryGetValue(map, AdjustUtils.KeyTrackerToken);
         }
     }
 }

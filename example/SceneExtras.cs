@@ -103,8 +103,9 @@ namespace Example
         {
             Player playerScript = player.GetComponent<Player>();
 
-            // Nothing fills GameManager.promoObjectsPrefabs, so a choice here finds no prefab.
+            // A blank placeholder prefab for each promo object of the dropdown.
             Dropdown promoObject = DevDropdown(maxMenu, "PromoChoice", DevRow(0), "Promo object 1", "Promo object 2");
+            gameManagerObject.Add<GameManager>("promoObjectsPrefabs", new object[] { Prefab("Promo object 1"), Prefab("Promo object 2") });
             promoObject.onValueChanged.AddListener(index => GameManager.ChangePromoObject(promoObject));
             Toggle spawnPoint = DevToggle(maxMenu, "Show spawn point", DevRow(1));
             spawnPoint.onValueChanged.AddListener(on => GameManager.ShowSpawnPoint(spawnPoint));

@@ -54,8 +54,6 @@ public static class AnalyticsAndAdsTelbetor
 
     public static void ShowInterstitial()
     {
-        MainValues.mainValues.LastAdTime = Time.time;
-        SDK.Instance.Inters();
     }
 
     public static bool IsRewardedVideoAvailable()

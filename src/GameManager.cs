@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
     private GameType gameType;
 
     // Информация о спавнящемся объекте.
-    private List<GameObject> promoObjectsPrefabs = new List<GameObject>();
+    [SerializeField] private List<GameObject> promoObjectsPrefabs = new List<GameObject>();
     private int spawnObjId = 0;
     private Vector3 spawnPosition = new Vector3();
     private Vector3 spawnRotation = new Vector3();
@@ -241,13 +241,6 @@ public class GameManager : MonoBehaviour
         {
             StartCoroutine(Win()); // Начинаем корутин Win().
         }
-
-        // The drone flies once a level, from the moment play starts.
-        if (GameState == GameState.InGame && !dronePowerUpEnableOnLevel)
-        {
-            dronePowerUpEnableOnLevel = true;
-            dronePowerUp.SetActive(true);
-        }
     }
 
     /// <summary>
@@ -258,6 +251,7 @@ public class GameManager : MonoBehaviour
     public IEnumerator StartGame()
     {
         dronePowerUpEnableOnLevel = false;
+        dronePowerUp.SetActive(false);
         player.GetComponent<Player>().ShowGuns();
         player.GetComponent<Player>().ResetGunsRotation();
 
@@ -397,6 +391,13 @@ public class GameManager : MonoBehaviour
         if (state == false)
         {
             UISquareManager.uISquare.RemoveSquare();
+
+            // The drone flies once a level, from the player's first shot.
+            if (!dronePowerUpEnableOnLevel)
+            {
+                dronePowerUpEnableOnLevel = true;
+                dronePowerUp.SetActive(true);
+            }
         }
     }
 
@@ -569,6 +570,7 @@ public class GameManager : MonoBehaviour
     public void RestartGame()
     {
         StartCoroutine(player.GetComponent<Player>().ReturnPlayerPosition());
+        levelLoaded = false;
         GameState = GameState.Lobby;
 
         goodMan = 0;
@@ -610,8 +612,7 @@ public class GameManager : MonoBehaviour
                 Destroy(obj);
         }
 
-        // The dropdown index must fall within promoObjectsPrefabs. The list starts empty and
-        // nothing here fills it.
+        // The dropdown index must fall within promoObjectsPrefabs.
         GameObject promo = Instantiate(promoObjectsPrefabs[change.value], pos.transform.position, pos.transform.rotation, envContainer.transform);
         promo.name = "PromoObject";
         spawnObjId = change.value;

@@ -71,12 +71,13 @@ public sealed class LocalNotificationManager : GarvotroSingleMonoBehaviour<Local
     }
 
     /// <summary>
-    /// This only arms scheduling. It is private and called only from Start, so each instance
-    /// schedules at most once.
+    /// Cancels the reminders scheduled before and arms scheduling. It is private and called only
+    /// from Start, so each instance schedules at most once.
     /// </summary>
     private void CancelAllNotifications()
     {
         if (canAddFlg == true) { return; }
+        NotificationService.CancelAll(ChannelId);
         canAddFlg = true;
     }
 

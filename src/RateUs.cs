@@ -11,6 +11,7 @@ public class RateUs : MonoBehaviour
         // Marks the prompt as shown before leaving for the store page.
         MainValues.mainValues.WasShownRateUs = true;
         Application.OpenURL("market://details?id=com.example.game");
+        GameManager.StartSequenceNext = true;
         GetComponent<Fade>().SetActiveState(false);
     }
 

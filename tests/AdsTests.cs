@@ -75,9 +75,8 @@ namespace Tests
         [Fact]
         public void LeavingTheAppSchedulesTheRemindersOnce()
         {
-            NotificationService.CancelAll();
             using TestGame game = new TestGame();
-            game.Run("leave", "return", "leave");
+            game.Run("leave", "return", "leave", "restart", "leave");
             Assert.Equal(8, NotificationService.Scheduled.Count);
             Assert.All(NotificationService.Scheduled, n => Assert.Equal("garvotro-rocketshooter-notification", n.ChannelId));
             Assert.All(NotificationService.Scheduled, n => Assert.Equal("火箭射手", n.Title));

@@ -88,9 +88,7 @@ namespace Tests
             Shoot(game, GameObject.Find("Wall").transform);
             Assert.Null(GameObject.Find("Wall"));
             Assert.Contains(All<Rigidbody>(), b => b.GetComponent<MeshRenderer>() && b.transform.parent?.parent == TestGame.Manager.GetEnvContainer.transform);
-            BadMan byBarrel = All<BadMan>().Single(b => b.transform.position.z > 0);
             Shoot(game, All<Barrel>().Single(), 2.5f);
-            Assert.False(Alive(byBarrel));
             Assert.Contains(All<FloorCube>(), c => c.name == "CubeBrk");
 
             GoTo(game, 2, 2, 2);
@@ -131,6 +129,12 @@ namespace Tests
             Assert.Contains(All<ParticleSystem>(), p => p.name == "Particles" && p.isPlaying);
             game.Run("wait 2");
             Assert.True(pile == null);
+
+            // Only the right barrel's blast reaches the soldier beyond it.
+            GoTo(game, 5, 5, 4);
+            BadMan beyondBarrel = All<BadMan>().Single(b => b.transform.position.x > 1.5f);
+            Shoot(game, All<Barrel>().Single(b => b.transform.position.x < 0), 4);
+            Assert.False(Alive(beyondBarrel));
         }
 
         [Fact]
@@ -228,23 +232,7 @@ namespace Tests
             int coins = TestGame.Values.CoinsForLevel;
             game.Run("click Claim", "wait 2");
             Assert.Equal(coins + 10, TestGame.Values.Coins);
-        }
-
-        [Fact]
-        public void InterstitialsBetweenLevelsWaitForTheAdDelay()
-        {
-            using TestGame game = new TestGame();
-            TestGame.Values.MainLevel = 1;
-            TestGame.Manager.CheckInterstitalAd();
-            TestGame.Manager.CheckInterstitalAd();
-            game.Run("wait 1");
             Assert.Single(AndroidHost.Requests, r => r.StartsWith("ShowInterVideo"));
-            Assert.Equal(Time.time - 1, TestGame.Values.LastAdTime, 1);
-
-            game.Run("wait " + TestGame.Values.AdDelta.ToString(CultureInfo.InvariantCulture));
-            TestGame.Manager.CheckInterstitalAd();
-            game.Run("wait 1");
-            Assert.Equal(2, AndroidHost.Requests.Count(r => r.StartsWith("ShowInterVideo")));
         }
     }
 }

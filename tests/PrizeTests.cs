@@ -176,6 +176,7 @@ namespace Tests
         public void TapOnTheFlyingDroneFreezesTimeForARewardedVideo()
         {
             using TestGame game = new TestGame();
+            Assert.Null(Object.FindObjectOfType<DronePowerUp>());
             game.Run("tap 0.3 0.4");
             DronePowerUp drone = Object.FindObjectOfType<DronePowerUp>();
             Transform body = drone.transform.Find("Container/Drone");

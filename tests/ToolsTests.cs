@@ -33,6 +33,9 @@ namespace Tests
             Assert.Contains("OpenURL: market://details?id=com.example.game", printed);
             Assert.True(TestGame.Values.WasShownRateUs);
             Assert.DoesNotContain("Rate us", game.Screen());
+            Assert.Contains("Daily reward", game.Screen());
+            game.Run("restart");
+            Assert.DoesNotContain("Rate us", game.Screen());
         }
 
         [Fact]
@@ -164,6 +167,9 @@ namespace Tests
             game.Run("click Dev menu button", "click Promo tools button", "click Restart promo level", "wait 2");
             Assert.NotEqual(GameState.Win, TestGame.Manager.GameState);
             Assert.DoesNotContain("Victory", game.Screen());
+
+            game.Run("click Back", "choose GameType 1", "choose GameType 0", "click Close menu", "wait 2");
+            Assert.NotEqual(GameState.Win, TestGame.Manager.GameState);
         }
 
         [Fact]
@@ -203,6 +209,8 @@ namespace Tests
             Assert.Equal(30, Builder.Get<int>(player, "rocketSpeed"));
             Assert.Contains("Camera position \"Camera position: (0.00, 10.00, 9.00)\"", game.Screen());
             Assert.Equal(0.5f, Find("PromoElem").transform.position.y);
+            game.Run("choose PromoChoice 1", "choose MoveTarget 2", "click Move up");
+            Assert.Equal(1f, Find("PromoObject").transform.position.y);
         }
     }
 }

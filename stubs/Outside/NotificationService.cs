@@ -1,6 +1,7 @@
 // Stand-in for the phone's local notification service (what LocalNotificationManager hands its
-// reminders to): Schedule keeps each reminder in Scheduled and prints it through EngineHost.Output;
-// nothing is ever shown, since the game runs in game time, not wall-clock time.
+// reminders to): Schedule keeps each reminder in Scheduled and prints it through EngineHost.Output,
+// and CancelAll prints how many it cancels; nothing is ever shown, since the game runs in game time,
+// not wall-clock time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,6 +54,10 @@ public static class NotificationService
     /// Cancels every reminder of the channel, or of all channels when channelId is null.
     public static void CancelAll(string channelId = null)
     {
-        scheduled.RemoveAll(n => channelId == null || n.ChannelId == channelId);
+        int cancelled = scheduled.RemoveAll(n => channelId == null || n.ChannelId == channelId);
+        if (cancelled > 0)
+        {
+            EngineHost.Output("Notifications cancelled: " + cancelled);
+        }
     }
 }

@@ -18,8 +18,8 @@ namespace Tests
             return game;
         }
 
-        // Writes the save's login reward dates and quest day one day earlier, as if the player came
-        // back tomorrow, and starts the app again.
+        // Writes the save's login reward dates, quest day and quest deadline one day earlier, as if
+        // the player came back tomorrow, and starts the app again.
         static void NextDay(TestGame game)
         {
             string file = Path.Combine(game.App.DataPath, "SavedData.sav");
@@ -29,6 +29,12 @@ namespace Tests
                 save[day] = DateTime.Parse((string)save[day]).AddDays(-1).ToString();
             }
             save["dayNumber"] = DateTime.Today.AddDays(-1).Day;
+            // A late-evening start gives the first quests a deadline a few hours on.
+            DateTime deadline = DateTime.Parse((string)save["firstQuestLowTime"]);
+            if (deadline.Year != 1)
+            {
+                save["firstQuestLowTime"] = deadline.AddDays(-1).ToString();
+            }
             File.WriteAllText(file, LoadSave.EncryptDecrypt(save.ToJsonString()));
             game.Run("restart", "wait 1");
         }

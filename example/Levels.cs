@@ -224,7 +224,10 @@ namespace Example
             end.Add<EndOfRope>();
             rope.Add<CableComponent>("endPoint", end, "cableLength", 1f);
 
+            // His root body is the one that BadMan's Update hands to physics; the ragdoll then
+            // drops it.
             GameObject man = Figure("BadMan", level, x, 2.7f, z, Character);
+            man.Add<Rigidbody>();
             List<object> fields = new List<object>(Controllers());
             fields.AddRange(Skins(man));
             fields.AddRange(new object[] { "dontMove", true, "onTheRope", true, "ropeConnectPoint", RopeConnectPoint.LeftHand, "endOfTheRope", end,

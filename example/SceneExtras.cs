@@ -85,6 +85,7 @@ namespace Example
             Toggle errorToggle = DevToggle(menu, "Error popup", DevRow(5));
             errorToggle.onValueChanged.AddListener(on => devMenu.ShowErrorPopUp(errorToggle));
             DevButton(menu, "Promo tools button", () => devMenu.OpenCloseMaxMenu(), DevRow(6));
+            DevButton(menu, "Delete save", () => gameManagerObject.GetComponent<LoadSave>().ResetData(), DevRow(7));
             DevButton(menu, "Close menu", () => devMenu.NewMenuClose(), DevRow(15));
             devMenu.gameObject.Add<DevMenu>(
                 "devMenuButton", devMenuButton,

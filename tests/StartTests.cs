@@ -49,8 +49,7 @@ namespace Tests
             GameManager.gameManager.GetComponent<LoadSave>().SaveGame();
             PlayerPrefs.SetString("Init Daily Reward", "true");
 
-            GameManager.gameManager.GetComponent<LoadSave>().ResetData();
-            game.Run("wait 1");
+            game.Run("click Dev menu button", "click Delete save", "wait 1");
             Assert.False(PlayerPrefs.HasKey("Init Daily Reward"));
             Assert.Equal(0, TestGame.Values.Coins);
             Assert.Contains("state Lobby", game.Screen());

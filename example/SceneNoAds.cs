@@ -41,7 +41,8 @@ namespace Example
                 "claimButton", Button(panel, "Claim", () => freeNoAds.Claim(), 0.3f, 0.2f, 0.7f, 0.25f),
                 "freeNoAdsButton", bonusButton,
                 "coinCollectPoint", coinCollectPoint,
-                "moneyLayer", Ui("Money layer", panel, 0, 0, 1, 1),
+                // The claimed coins fly on a layer above the panel, so they land after it fades.
+                "moneyLayer", Ui("Free no-ads money layer", canvas, 0, 0, 1, 1),
                 "mainMoneyBar", coinsText.transform.parent.gameObject,
                 "moneyText", Label(panel, "Coins", "", 0.7f, 0.92f, 0.98f, 0.97f),
                 "moneyIcons", moneyIcons,

@@ -166,15 +166,18 @@ namespace Tests
             Assert.DoesNotContain("ADS_Button [button]", game.Screen());
         }
 
-        // At 90 with every prize claimed the widget offers no-ads; claiming it hides both buttons
-        // and the banner, and it is saved.
+        // At 90 the five prizes pay in full, then the widget offers no-ads; claiming it hides both
+        // buttons and the banner, and it is saved.
         [Fact]
         public void NinetyWatchedAdsOfferFreeNoAds()
         {
             using TestGame game = new TestGame();
             TestGame.Values.CountFreeNoADs = 85;
             game.Run("click Shop button", "wait 1", "click Get by video", "wait 2", "click Shop/Close", "wait 1",
-                "click Free no-ads button", "wait 1", "click Free no-ads/Claim", "wait 3");
+                "click Free no-ads button", "wait 1");
+            int coins = TestGame.Values.Coins;
+            game.Run("click Free no-ads/Claim", "wait 3");
+            Assert.Equal(coins + 750, TestGame.Values.Coins);
             Assert.Contains("Free no-ads widget", game.Screen());
             game.Run("click Claim no ads", "wait 1");
             Assert.True(TestGame.Values.IsFreeNoADs);

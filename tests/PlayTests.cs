@@ -19,12 +19,12 @@ namespace Tests
             game.Run("restart", "click Daily reward/Close", "wait 1");
         }
 
-        // Taps the screen where the target's collider shows, waiting while the drone is in the way,
-        // and lets the rocket fly.
+        // Taps the screen where the target's collider shows, waiting while the drone flies, since it
+        // may stand in the rocket's way, and lets the rocket fly.
         static void Shoot(TestGame game, Component target, float wait = 1.5f)
         {
             Vector3 point = target.GetComponentInChildren<Collider>().bounds.center;
-            while (Physics.Raycast(Camera.main.ViewportPointToRay(Camera.main.WorldToViewportPoint(point)), out RaycastHit hit) && hit.transform.name == "Drone")
+            while (Object.FindObjectOfType<DronePowerUp>() != null)
             {
                 game.Run("wait 0.5");
             }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's AudioClip and AudioSource: no sound is made. A clip has a name
 // and a length; a source keeps its clip and
 // settings and counts as playing for the clip's length (scaled by pitch) after Play, or until Stop.
+// Each clip played is printed ("Sound: Shoot") through EngineHost.Output.
 using System;
 using System.Collections.Generic;
 
@@ -50,6 +51,7 @@ namespace UnityEngine
                 return;
             }
             ((List<AudioClip>)PlayedClips).Add(clip);
+            EngineHost.Output("Sound: " + clip.name);
             m_Playing = true;
             m_Remaining = clip.length / Math.Max(Math.Abs(pitch), 0.01f);
         }
@@ -59,6 +61,7 @@ namespace UnityEngine
             if (oneShot != null)
             {
                 ((List<AudioClip>)PlayedClips).Add(oneShot);
+                EngineHost.Output("Sound: " + oneShot.name);
             }
         }
 

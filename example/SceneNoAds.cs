@@ -16,7 +16,9 @@ namespace Example
         {
             // Hidden until the lobby shows it: its OnEnable reads MainValues, which starts later.
             GameObject bonusButton = Button(canvas, "Free no-ads button", null, 0.78f, 0.18f, 0.98f, 0.25f).Hidden();
-            bonusButton.Add<FreeNoAdsButton>("attention", Image(bonusButton, "Attention").Hidden());
+            GameObject attention = Image(bonusButton, "Attention").Hidden();
+            attention.GetComponent<Image>().sprite = Assets.BlankSprite("attention");
+            bonusButton.Add<FreeNoAdsButton>("attention", attention);
             GameObject panel = Panel("Free no-ads", canvas).Hidden();
             panel.Add<FadeInOutUI>();
             GameObject widget = Panel("Free no-ads widget", canvas).Hidden();

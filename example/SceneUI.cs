@@ -104,8 +104,12 @@ namespace Example
             GameObject tutor = Label(canvas, "Tutor", "点击屏幕射击", 0.3f, 0.3f, 0.7f, 0.35f).gameObject.Hidden();
             Field("tutor", tutor);
             Field("prGood", Label(canvas, "Spare the hostages", "不要伤害人质", 0.3f, 0.25f, 0.7f, 0.3f).gameObject.Hidden());
-            Field("noImage", Image(canvas, "No").Hidden());
-            Field("superImage", Image(canvas, "Super").Hidden());
+            GameObject no = Image(canvas, "No").Hidden();
+            no.GetComponent<Image>().sprite = Assets.BlankSprite("no");
+            Field("noImage", no);
+            GameObject super = Image(canvas, "Super").Hidden();
+            super.GetComponent<Image>().sprite = Assets.BlankSprite("super");
+            Field("superImage", super);
 
             Field("shopButton", Button(canvas, "Shop button", () => UIManager.OpenShop(), 0.02f, 0.02f, 0.22f, 0.09f).Hidden());
             // The lobby shows it while no-ads is not owned; its image shows once the store is ready.

@@ -35,11 +35,12 @@ quit                  quit";
         public readonly string DataPath;
         public bool Quit { get; private set; }
 
-        public App(string dataPath, string channel = "1007", bool verbose = false)
+        public App(string dataPath, string channel = "1007", bool verbose = false, bool exitDialog = false)
         {
             DataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             AndroidHost.Channel = channel;
+            AndroidHost.SupportsExit = exitDialog;
             EngineHost.Verbose = verbose;
         }
 
@@ -48,11 +49,13 @@ quit                  quit";
         public void Start()
         {
             string channel = AndroidHost.Channel;
+            bool exitDialog = AndroidHost.SupportsExit;
             ResetStatics();
             EngineHost.Reset();
             Input.HostReset();
             AndroidHost.Reset();
             AndroidHost.Channel = channel;
+            AndroidHost.SupportsExit = exitDialog;
             UnityEngine.Purchasing.StoreHost.Reset();
             EngineHost.DataPath = DataPath;
             EngineHost.SceneLoader = index => Scene.Build();

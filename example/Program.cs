@@ -13,6 +13,7 @@ namespace Example
             string data = Path.Combine(Directory.GetCurrentDirectory(), "game-data");
             string channel = "1007";
             bool verbose = false;
+            bool exitDialog = false;
             for (int i = 0; i < args.Length; i++)
             {
                 switch (args[i])
@@ -26,13 +27,16 @@ namespace Example
                     case "--verbose":
                         verbose = true;
                         break;
+                    case "--exit-dialog":
+                        exitDialog = true;
+                        break;
                     default:
-                        Console.WriteLine("usage: Example [--data DIR] [--channel CODE] [--verbose]\ncommands:\n" + App.Commands);
+                        Console.WriteLine("usage: Example [--data DIR] [--channel CODE] [--verbose] [--exit-dialog]\ncommands:\n" + App.Commands);
                         return 2;
                 }
             }
 
-            App app = new App(data, channel, verbose);
+            App app = new App(data, channel, verbose, exitDialog);
             app.Start();
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -164,13 +164,44 @@ quit                  quit";
             if (GameManager.gameManager != null && MainValues.mainValues != null)
             {
                 MainValues values = MainValues.mainValues;
-                screen.AppendLine("state " + GameManager.gameManager.GetComponent<GameManager>().GameState
+                GameManager manager = GameManager.gameManager.GetComponent<GameManager>();
+                screen.AppendLine("state " + manager.GameState
                     + " | level " + (values.MainLevel + 1) + " | coins " + values.Coins + " | keys " + values.Keys
                     + " | stage " + values.StageLevel + " | world " + values.WorldId);
-                Player player = GameManager.gameManager.GetComponent<GameManager>().GetPlayer.GetComponent<Player>();
+                Player player = manager.GetPlayer.GetComponent<Player>();
                 GameObject gun = Builder.Get<GameObject>(player, "leftCannon");
                 screen.AppendLine("player: gun " + (gun != null ? gun.name.Replace(" left(Clone)", "") : "none")
                     + " | rocket " + (player.GetBullet() != null ? player.GetBullet().name : "none"));
+
+                // The play field: the people and props that a rocket acts on (not the ground tiles),
+                // and the drone, each with the viewport point where a tap straight after this print
+                // hits it, or what stands in the way there.
+                DronePowerUp drone = Builder.Get<GameObject>(manager, "dronePowerUp").GetComponent<DronePowerUp>();
+                foreach (MonoBehaviour script in manager.GetEnvContainer.GetComponentsInChildren<MonoBehaviour>().Append(drone))
+                {
+                    FieldInfo alive = script.GetType().GetField("isAlive", BindingFlags.Instance | BindingFlags.NonPublic);
+                    bool prop = script is IBulletHit || script is Barrel || script is DronePowerUp || script.GetType().GetMethod("HitByRocket") != null;
+                    if ((alive == null && !prop) || script is FloorCube)
+                    {
+                        continue;
+                    }
+                    Collider body = script.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.enabled);
+                    Renderer look = script.GetComponentInChildren<Renderer>();
+                    string state = alive != null ? ((bool)alive.GetValue(script) ? "alive" : "dead")
+                        : script.isActiveAndEnabled && body != null && (look == null || look.enabled) ? "standing" : "gone";
+                    Vector3 v = body != null ? Camera.main.WorldToViewportPoint(body.bounds.center) : Vector3.back;
+                    string point = "out of view";
+                    if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1)
+                    {
+                        point = string.Format(CultureInfo.InvariantCulture, "tap {0:0.000} {1:0.000}", v.x, v.y);
+                        if (Physics.Raycast(Camera.main.ViewportPointToRay(v), out RaycastHit hit)
+                            && !hit.transform.IsChildOf(script.transform) && !script.transform.IsChildOf(hit.transform))
+                        {
+                            point += " behind " + hit.transform.name;
+                        }
+                    }
+                    screen.AppendLine("field: " + script.name + " (" + script.GetType().Name + ") " + state + " | " + point);
+                }
             }
             screen.AppendLine("sdk: " + AndroidHost.Describe());
             foreach (string line in UIHost.Describe())

@@ -13,9 +13,8 @@ public class GarvotroCross : MonoBehaviour
         {
             if (s_cross == null)
             {
-                // Unity does not allow creating a MonoBehaviour with new; such an object is not
-                // attached to any GameObject.
-                s_cross = new GarvotroCross();
+                // A MonoBehaviour lives on a GameObject, so the instance gets one of its own.
+                s_cross = new GameObject("GarvotroCross").AddComponent<GarvotroCross>();
             }
             return s_cross;
         }

@@ -181,7 +181,7 @@ public class AppLovinMAX : MonoBehaviour
 
         // Rewarded ad failed to display. AppLovin recommends that you load the next ad.
         LoadRewardedAd();
-        rewardState = RewardState.Loaded;
+        rewardState = RewardState.NotLoaded;
     }
 
     private void OnRewardedAdDisplayedEvent(string adUnitId)

@@ -134,7 +134,10 @@ public class MarReceive : MonoBehaviour
             case FromAndroid.InitSDKFail:
                 {
                     Debug.Log("Unity InitSDKFail ================================= MSRSDK =============================== 调用失败");
-                    loginListener.InitSDKFail();
+                    if (loginListener != null)
+                    {
+                        loginListener.InitSDKFail();
+                    }
                 }
                 break;
             case FromAndroid.LoginSuccess:
@@ -149,7 +152,10 @@ public class MarReceive : MonoBehaviour
             case FromAndroid.LoginFail:
                 {
                     Debug.Log("Unity LoginFail====================================MSRSDK===============================调用失败");
-                    loginListener.LoginFail();
+                    if (loginListener != null)
+                    {
+                        loginListener.LoginFail();
+                    }
                 }
                 break;
             case FromAndroid.PayResult:

@@ -292,18 +292,27 @@ public class MarReceive : MonoBehaviour
     {
         // A synchronous JNI call to a method on the current Activity, so it needs an Android
         // player.
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        return jc.GetStatic<AndroidJavaObject>("currentActivity").Call<bool>("getBigNativeFlag");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            return currentActivity.Call<bool>("getBigNativeFlag");
+        }
     }
     public bool getIntersFlag()
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        return jc.GetStatic<AndroidJavaObject>("currentActivity").Call<bool>("getIntersFlag");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            return currentActivity.Call<bool>("getIntersFlag");
+        }
     }
     public bool getVideoFlag()
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        return jc.GetStatic<AndroidJavaObject>("currentActivity").Call<bool>("getVideoFlag");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            return currentActivity.Call<bool>("getVideoFlag");
+        }
     }
     public void showBigNative() {
         SendMessageToAndroid(SendAndroid.showBigNative, "");
@@ -328,8 +337,11 @@ public class MarReceive : MonoBehaviour
     //unity调用，发送数据到android
     public void SendMessageToAndroid(int Type, string msg)
     {//发送到java   
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        jc.GetStatic<AndroidJavaObject>("currentActivity").Call("ReciveMessageFromUnity", Type, msg);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            currentActivity.Call("ReciveMessageFromUnity", Type, msg);
+        }
     }
     /// <summary>
     /// Its result decides the channel and test mode in SDK.Start.

@@ -398,9 +398,9 @@ public class LoadSave : MonoBehaviour
             jsonString = EncryptDecrypt(jsonString);
             SavedData data = JsonUtility.FromJson<SavedData>(jsonString);
 
-            // Migration from older saves. Each branch matches exactly one old version and runs
-            // before the values below are applied, so the added data flows into the normal restore
-            // path.
+            // Migration from older saves. Each step runs for its own version and every older one,
+            // so an old save gets all the later steps too. They run before the values below are
+            // applied, so the added data flows into the normal restore path.
             if (data.version != ver)
             {
                 // Saves from version 5 drop this PlayerPrefs key so the code that reads it treats
@@ -410,13 +410,13 @@ public class LoadSave : MonoBehaviour
                     if (PlayerPrefs.HasKey("Init Daily Reward"))
                         PlayerPrefs.DeleteKey("Init Daily Reward");
                 }
-                // Saves from version 6 leave a PlayerPrefs flag for the code that reads it on the
-                // next check.
-                if (data.version == "6")
+                // Saves from version 6 or older leave a PlayerPrefs flag for the code that reads it
+                // on the next check.
+                if (data.version == "5" || data.version == "6")
                     PlayerPrefs.SetString("updateDailyQuests", "true");
-                // Saves from version 7 get queue entries 6, 7 and 8 appended to both legendary
-                // queues, after whatever order they already held.
-                if (data.version == "7")
+                // Saves from version 7 or older get queue entries 6, 7 and 8 appended to both
+                // legendary queues, after whatever order they already held.
+                if (data.version == "5" || data.version == "6" || data.version == "7")
                 {
                     for (int i = 6; i < 9; i++)
                     {

@@ -28,7 +28,7 @@ namespace Tests
         }
 
         [Fact]
-        public void VersionSevenSaveGetsTheNewLegendaryItemsQueued()
+        public void OldVersionSavesGetTheNewLegendaryItemsQueued()
         {
             using TestGame game = new TestGame();
             string file = Path.Combine(game.App.DataPath, "SavedData.sav");
@@ -37,6 +37,11 @@ namespace Tests
             json = System.Text.RegularExpressions.Regex.Replace(json, "\"legendaryGunsQueue\":\\[[^\\]]*\\]", "\"legendaryGunsQueue\":[0,1]");
             File.WriteAllText(file, LoadSave.EncryptDecrypt(json));
 
+            game.Run("restart");
+            Assert.Equal(new[] { 0, 1, 6, 7, 8 }, TestGame.Values.LegendaryGunsQueue.ToArray());
+
+            // A version 5 save goes through the later steps too.
+            File.WriteAllText(file, LoadSave.EncryptDecrypt(json.Replace("\"version\":\"7\"", "\"version\":\"5\"")));
             game.Run("restart");
             Assert.Equal(new[] { 0, 1, 6, 7, 8 }, TestGame.Values.LegendaryGunsQueue.ToArray());
         }

@@ -69,7 +69,7 @@ public class ShopUI : MonoBehaviour
 
     /// <summary>
     /// Static flag read by Update each frame to turn swipe input on or off; it is set from outside
-    /// this class.
+    /// this class, and cleared while a random roll runs.
     /// </summary>
     public static bool shopOpen;
 
@@ -458,8 +458,9 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     IEnumerator BuyRandomCoroutine(bool useAd = false)
     {
-        // Tabs, buttons and close are locked for the whole roll, so the tab and list cannot change
-        // mid-run.
+        // Tabs, buttons, close and swipes are locked for the whole roll, so the tab and list cannot
+        // change mid-run.
+        shopOpen = false;
         buyButton.GetComponent<Button>().interactable = false;
         adButtton.GetComponent<Button>().interactable = false;
         bulletsTab.GetComponent<ButtonUI>().IsInteractable(false);
@@ -557,6 +558,7 @@ public class ShopUI : MonoBehaviour
         bulletsTab.GetComponent<ButtonUI>().IsInteractable(true);
         gunsTab.GetComponent<ButtonUI>().IsInteractable(true);
         closeButon.GetComponent<Button>().interactable = true;
+        shopOpen = true;
 
         UpdateAttentionIcons();
         UpdatePriceOnButton();

@@ -119,6 +119,11 @@ namespace Tests
 
             game.Run("click Rockets", "wait 0.1");
             Assert.Contains("Tab name \"经典子弹\"", game.Screen());
+
+            // A swipe while the random unlock rolls leaves the tab as it is.
+            game.Run("click Get by video", "wait 0.5", "key Left", "wait 5");
+            Assert.Contains("Tab name \"经典子弹\"", game.Screen());
+            Assert.StartsWith("Rocket_classic_", TestGame.Manager.GetPlayer.GetComponent<Player>().GetBullet().name);
         }
 
         [Fact]

@@ -325,8 +325,7 @@ public class ShopUI : MonoBehaviour
                 currentObj = mainValues.LegendaryBulletsList;
         }
 
-        // The empty check only guards the spawn; the rotate check below still indexes
-        // currentObj[id].
+        // The empty check guards the spawn and the rotate check below.
         if (currentObj.Count != 0)
         {
             GameObject shopPreview = Instantiate(currentObj[id].GetComponent<ShopItem>().ShopPreviewItem, shopPreviewPosition.transform);
@@ -341,7 +340,7 @@ public class ShopUI : MonoBehaviour
             }
             currentObj[id].GetComponent<ShopItem>().ItemActive = true;
         }
-        if (currentObj[id].GetComponent<ShopItem>().doNotRotateInShop)
+        if (currentObj.Count != 0 && currentObj[id].GetComponent<ShopItem>().doNotRotateInShop)
         {
             shopPreviewPosition.GetComponent<ShopItemRotate>().rotate = false;
             shopPreviewPosition.transform.localRotation = Quaternion.Euler(Vector3.zero);
@@ -353,8 +352,8 @@ public class ShopUI : MonoBehaviour
     }
     /// <summary>
     /// Repaints cells from the current list: open items show their image and are clickable, closed
-    /// ones show the locked sprite. An active open item is reselected through NewCellSelected,
-    /// which also re-equips it and saves.
+    /// ones and cells past the list end show the locked sprite. An active open item is reselected
+    /// through NewCellSelected, which also re-equips it and saves.
     /// </summary>
     void ShowTabItems(MainTab tabName)
     {
@@ -401,9 +400,9 @@ public class ShopUI : MonoBehaviour
 
         if (currentObj.Count != 0)
         {
-            for (int i = 0; i < currentObj.Count; i++)
+            for (int i = 0; i < cells.Count; i++)
             {
-                if (currentObj[i].GetComponent<ShopItem>().ItemOpen)
+                if (i < currentObj.Count && currentObj[i].GetComponent<ShopItem>().ItemOpen)
                 {
                     cells[i].GetComponent<Image>().sprite = currentObj[i].GetComponent<ShopItem>().ItemImage;
                     cells[i].GetComponent<Button>().interactable = true;

@@ -99,6 +99,7 @@ public class ChestBox : MonoBehaviour
     public void GetNewPrize()
     {
         win = false;
+        noPrize = false;
         if (mainValues.EpicBulletsQueue.Count != 0)
         {
             defaultPrizeMoney.SetActive(false);

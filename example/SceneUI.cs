@@ -126,7 +126,9 @@ namespace Example
             GameObject dailyButton = Button(canvas, "Daily button", () => UIManager.ShowDaily(), 0.02f, 0.1f, 0.22f, 0.17f).Hidden();
             Image(dailyButton, "ATTENTION_Daily").Hidden();
             Field("dailyButton", dailyButton);
-            Field("loadingIco", Image(canvas, "Loading icon").Hidden());
+            GameObject loadingIco = Image(canvas, "Loading icon").Hidden();
+            loadingIco.GetComponent<Image>().sprite = Assets.BlankSprite("loading");
+            Field("loadingIco", loadingIco);
             Field("devMenuBG", Image(canvas, "Dev menu background").Hidden());
             Field("gunLeft", Obj("Gun left", canvas));
             Field("gunRight", Obj("Gun right", canvas));

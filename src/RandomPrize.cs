@@ -100,7 +100,7 @@ public class RandomPrize : MonoBehaviour
     }
 
     /// <summary>
-    /// Ad result handler. Nothing happens on failure, including hiding the loading icon. The value
+    /// Ad result handler. Nothing happens on failure except hiding the loading icon. The value
     /// argument is ignored.
     /// </summary>
     public void callback(bool isSuccessc, int value)
@@ -148,9 +148,8 @@ public class RandomPrize : MonoBehaviour
                 claimButton.GetComponent<Button>().interactable = false;
                 claimNoButton.GetComponent<Button>().interactable = false;
             }
-
-            mainValues.GetComponent<UIManager>().LoadingIcon(claimButton.transform, false);
         }
+        mainValues.GetComponent<UIManager>().LoadingIcon(claimButton.transform, false);
     }
 
     public void ClaimBulletAd()

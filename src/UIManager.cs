@@ -740,7 +740,7 @@ public class UIManager : MonoBehaviour
 		topHalf.SetActive(true);
 
 		shopButton.SetActive(true);
-		if (!mainValues.NoAds)
+		if (!mainValues.NoAds && !mainValues.IsFreeNoADs)
 		{
 			adsButton.SetActive(true);
 		}

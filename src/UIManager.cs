@@ -391,7 +391,7 @@ public class UIManager : MonoBehaviour
 		mainValues.FillBoxFilled++;
 		// Both operands are int, so this is integer division. With maxFill 3 and two levels filled
 		// it gives 33 * 2 = 66, so a full box can stop short of 100; the check after the loop sets
-		// 100 then.
+		// the text and the bar to 100 then.
 		float fillPercent = 100 / maxFill * mainValues.FillBoxFilled;
 		float fillSpeed = 20.0f;
 		float filled = mainValues.LastFillPercent;
@@ -415,6 +415,7 @@ public class UIManager : MonoBehaviour
 		{
 			fillPercent = 100;
 			fillBoxText.text = 100 + "%";
+			fillBox.GetComponent<Image>().fillAmount = 1;
 		}
 		// Stored rounded so the next win starts its animation from this value.
 		mainValues.LastFillPercent = Mathf.RoundToInt(fillPercent);

@@ -564,7 +564,7 @@ public class Daily : MonoBehaviour
         StartCoroutine(ClaimCoroutine(questsToDo[questId].prize, questUis[questId].GetMoneyStartPosition()));
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         parameters.Add("num", (questId + 1).ToString());
-        parameters.Add("type", ((QuestType)(questsToDo[questId].questType + 1)).ToString());
+        parameters.Add("type", questsToDo[questId].questType.ToString());
         AnalyticsAndAdsTelbetor.SendEvent("Quest_completed", parameters);
         // Marks the quest claimed so repeat claims and the lobby badge are blocked.
         questsToDo[questId].claimed = true;

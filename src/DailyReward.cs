@@ -341,7 +341,16 @@ public class DailyReward : MonoBehaviour
                 MainValues.mainValues.LegendaryGunsList[i].GetComponent<ShopItem>().ItemActive = false;
             }
 
-            MainValues.mainValues.LegendaryGunsQueue.Dequeue();
+            // The daily quests rotate this queue, so mainPrize is taken out wherever it stands and
+            // the other guns keep their order.
+            for (int i = MainValues.mainValues.LegendaryGunsQueue.Count; i > 0; i--)
+            {
+                int gunId = MainValues.mainValues.LegendaryGunsQueue.Dequeue();
+                if (MainValues.mainValues.LegendaryGunsList[gunId] != mainPrize)
+                {
+                    MainValues.mainValues.LegendaryGunsQueue.Enqueue(gunId);
+                }
+            }
 
             gameManager.GetPlayer.GetComponent<Player>().ChangeGuns(mainPrize);
             mainPrize.GetComponent<ShopItem>().ItemOpen = true;

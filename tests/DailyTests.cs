@@ -58,6 +58,8 @@ namespace Tests
             Assert.Equal(300, TestGame.Values.Coins);
 
             NextDay(game);
+            // A quest day that passed without its prize moved the gun to the back of the queue.
+            TestGame.Values.LegendaryGunsQueue.Enqueue(TestGame.Values.LegendaryGunsQueue.Dequeue());
             game.Run("click Daily reward/Day 3/Claim", "wait 1");
             Assert.Contains("Login prize claimed", game.Screen());
             game.Run("click Login prize claimed/Continue", "wait 1");

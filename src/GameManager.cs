@@ -357,9 +357,9 @@ public class GameManager : MonoBehaviour
             yield return new WaitForSeconds(0.3f);
         }
 
-        // The key marks a pending quest refresh. Deleting it first and saving afterwards keeps the
-        // refresh from repeating on the next lobby entry.
-        if (PlayerPrefs.HasKey("updateDailyQuests") == true)
+        // The key marks a pending quest refresh, kept until the quests open. Deleting it first and
+        // saving afterwards keeps the refresh from repeating on the next lobby entry.
+        if (PlayerPrefs.HasKey("updateDailyQuests") == true && mainValues.MainLevel >= mainValues.LevelToShowDaily)
         {
             PlayerPrefs.DeleteKey("updateDailyQuests");
             Daily.InitNewQuests();

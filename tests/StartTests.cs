@@ -42,7 +42,7 @@ namespace Tests
 
             // A version 5 save goes through the later steps too.
             File.WriteAllText(file, LoadSave.EncryptDecrypt(json.Replace("\"version\":\"7\"", "\"version\":\"5\"")));
-            game.Run("restart");
+            Assert.DoesNotContain("Exception", game.Run("restart", "wait 1"));
             Assert.Equal(new[] { 0, 1, 6, 7, 8 }, TestGame.Values.LegendaryGunsQueue.ToArray());
         }
 

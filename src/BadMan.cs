@@ -133,14 +133,17 @@ public class BadMan : MonoBehaviour
         else if(isAlive)
             animator.runtimeAnimatorController = idleAnimatorController;
 
-        // A body falling below -30 is removed without the kill path, but it still takes itself off
-        // the floor count.
+        // A body falling below -30 is removed without the kill path; only a living one still takes
+        // itself off the floor count, since HitCharacterByRocket has already taken off the dead.
         if (transform.position.y <= -30f && !onTheRope)
         {
-            if (floor != 0)
-                gameManager.BadManMinus(floor);
-            else
-                gameManager.BadManMinus(0);
+            if (isAlive)
+            {
+                if (floor != 0)
+                    gameManager.BadManMinus(floor);
+                else
+                    gameManager.BadManMinus(0);
+            }
             Destroy(gameObject);
         }
         

@@ -68,10 +68,7 @@ public class Invincible : MonoBehaviour
 
         if (transform.position.y <= -30f)
         {
-            // isAlive never becomes false here, so falling out of the level always calls
-            // BadManMinus even though BadmanPlus is never called.
-            if (isAlive)
-                gameManager.BadManMinus();
+            // It was never counted, so falling out of the level takes nothing off the count.
             Destroy(gameObject);
         }
     }

@@ -47,6 +47,8 @@ public class BadMan : MonoBehaviour
     private GameManager gameManager;
 
     private float startPositionY;
+    // The frame in which the shared bonus window last advanced.
+    private static int superTimeFrame;
     
     private void Start()
     {
@@ -114,10 +116,13 @@ public class BadMan : MonoBehaviour
         
     private void Update()
     {
-        // The bonus window is shared through GameManager, so every living BadMan adds deltaTime
-        // each frame and the window runs out faster when more of them are alive.
-        if (gameManager.LastDead)
+        // The bonus window is shared through GameManager, so only the first BadMan to update in a
+        // frame adds that frame's deltaTime.
+        if (gameManager.LastDead && superTimeFrame != Time.frameCount)
+        {
+            superTimeFrame = Time.frameCount;
             gameManager.SuperTime += Time.deltaTime;
+        }
         
         if (gameManager.SuperTime > 3)
         {

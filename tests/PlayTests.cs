@@ -135,6 +135,8 @@ namespace Tests
             BadMan beyondBarrel = All<BadMan>().Single(b => b.transform.position.x > 1.5f);
             Shoot(game, All<Barrel>().Single(b => b.transform.position.x < 0), 4);
             Assert.False(Alive(beyondBarrel));
+            // The rocket took the near soldier 2.2 seconds before: a pair within the 3-second window.
+            Assert.Contains("Super (super)", game.Screen());
         }
 
         [Fact]

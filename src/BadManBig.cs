@@ -239,19 +239,16 @@ public class BadManBig : MonoBehaviour
 
     void UpdateWaypoints()
     {
-        // When "PromoWaypoints" is absent, the list and the serialized container are left as they
-        // are.
+        // When "PromoWaypoints" is absent, the serialized container is read instead.
         if(GameObject.Find("PromoWaypoints"))
-        {
             waypointsContainer = GameObject.Find("PromoWaypoints");
-            waypointsList.Clear();
-            if (waypointsContainer == null)
-                return;
+        waypointsList.Clear();
+        if (waypointsContainer == null)
+            return;
 
-            foreach (Transform child in waypointsContainer.transform)
-            {
-                waypointsList.Add(child);
-            }
+        foreach (Transform child in waypointsContainer.transform)
+        {
+            waypointsList.Add(child);
         }
     }
 

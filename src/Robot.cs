@@ -180,16 +180,14 @@ public class Robot : MonoBehaviour
     void UpdateWaypoints()
     {
         if (GameObject.Find("PromoWaypoints"))
-        {
             waypointsContainer = GameObject.Find("PromoWaypoints");
-            waypointsList.Clear();
-            if (waypointsContainer == null)
-                return;
+        waypointsList.Clear();
+        if (waypointsContainer == null)
+            return;
 
-            foreach (Transform child in waypointsContainer.transform)
-            {
-                waypointsList.Add(child);
-            }
+        foreach (Transform child in waypointsContainer.transform)
+        {
+            waypointsList.Add(child);
         }
     }
 

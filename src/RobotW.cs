@@ -228,27 +228,27 @@ public class RobotW : MonoBehaviour
     }
 
     /// <summary>
-    /// The list is replaced only when a "PromoWaypoints" object exists. Otherwise it keeps its
-    /// earlier contents, and the serialized container is not read.
+    /// A "PromoWaypoints" object, when the scene has one, replaces the serialized container; the
+    /// list is then filled from the container.
     /// </summary>
     private void UpdateWaypoints()
     {
         if (GameObject.Find("PromoWaypoints"))
         {
             waypointsContainer = GameObject.Find("PromoWaypoints");
+        }
 
-            //Fix for right-left profile transition
-            waypointsList.Clear();
+        //Fix for right-left profile transition
+        waypointsList.Clear();
 
-            if (waypointsContainer == null)
-            {
-                return;
-            }
+        if (waypointsContainer == null)
+        {
+            return;
+        }
 
-            foreach (Transform wayPoint in waypointsContainer.transform)
-            {
-                waypointsList.Add(wayPoint);
-            }
+        foreach (Transform wayPoint in waypointsContainer.transform)
+        {
+            waypointsList.Add(wayPoint);
         }
     }
 

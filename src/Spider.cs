@@ -230,27 +230,27 @@ public class Spider : MonoBehaviour
     }
 
     /// <summary>
-    /// The list is replaced only when a "PromoWaypoints" object exists. Otherwise it keeps its
-    /// earlier contents.
+    /// A "PromoWaypoints" object, when the scene has one, replaces the serialized container; the
+    /// list is then filled from the container.
     /// </summary>
     private void UpdateWaypoints()
     {
         if (GameObject.Find("PromoWaypoints"))
         {
             waypointsContainer = GameObject.Find("PromoWaypoints");
+        }
 
-            //Fix for right-left profile transition
-            waypointsList.Clear();
+        //Fix for right-left profile transition
+        waypointsList.Clear();
 
-            if (waypointsContainer == null)
-            {
-                return;
-            }
+        if (waypointsContainer == null)
+        {
+            return;
+        }
 
-            foreach (Transform wayPoint in waypointsContainer.transform)
-            {
-                waypointsList.Add(wayPoint);
-            }
+        foreach (Transform wayPoint in waypointsContainer.transform)
+        {
+            waypointsList.Add(wayPoint);
         }
     }
 

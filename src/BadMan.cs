@@ -259,8 +259,9 @@ public class BadMan : MonoBehaviour
                 // or the current one has no path, and the index wraps to 0 at the end of the list.
                 if (path.status != NavMeshPathStatus.PathComplete || distance <= 0.7f)
                 {
-                    
-                    currentWaypoint++;
+                    // A removed waypoint's slot already holds the next one.
+                    if (path.status == NavMeshPathStatus.PathComplete)
+                        currentWaypoint++;
                     if (currentWaypoint >= waypointsList.Count)
                         currentWaypoint = 0;
                     

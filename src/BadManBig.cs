@@ -129,9 +129,7 @@ public class BadManBig : MonoBehaviour
 
                 distance = Vector3.Distance(transform.position, waypointsList[currentWaypoint].position);
                 // Removal shifts every later item down, so the same index now points to the next
-                // waypoint, and the increment below skips one. Example: with 4 points and index 1
-                // failing, the list becomes 3 points and the index moves to 2, the old fourth
-                // point.
+                // waypoint, and the index is not advanced below.
                 if (path.status != NavMeshPathStatus.PathComplete)
                     waypointsList.Remove(waypointsList[currentWaypoint]);
 
@@ -139,7 +137,9 @@ public class BadManBig : MonoBehaviour
                 // to 0 at the end of the list.
                 if (path.status != NavMeshPathStatus.PathComplete || distance <= 0.7f)
                 {
-                    currentWaypoint++;
+                    // A removed waypoint's slot already holds the next one.
+                    if (path.status == NavMeshPathStatus.PathComplete)
+                        currentWaypoint++;
                     if (currentWaypoint >= waypointsList.Count)
                         currentWaypoint = 0;
                     path.ClearCorners();

@@ -237,8 +237,8 @@ public class GoodMan : MonoBehaviour
                 distance = Vector3.Distance(transform.position, waypointsList[currentWaypoint].position);
                 if (path.status != NavMeshPathStatus.PathComplete)
                 {
-                    // An unreachable waypoint is removed from the list, and the index advances
-                    // past the slot it freed.
+                    // An unreachable waypoint is removed from the list, and the next one slides
+                    // into the slot it freed.
                     waypointsList.Remove(waypointsList[currentWaypoint]);
                 }
 
@@ -246,7 +246,11 @@ public class GoodMan : MonoBehaviour
                 // the last one.
                 if (distance <= 0.7f || path.status != NavMeshPathStatus.PathComplete)
                 {
-                    currentWaypoint++;
+                    // A removed waypoint's slot already holds the next one.
+                    if (path.status == NavMeshPathStatus.PathComplete)
+                    {
+                        currentWaypoint++;
+                    }
                     if (currentWaypoint >= waypointsList.Count)
                     {
                         currentWaypoint = 0;

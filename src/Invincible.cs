@@ -107,7 +107,7 @@ public class Invincible : MonoBehaviour
                     }
                     else
                     {
-                        currentWaypoint++;
+                        // The waypoint was removed, so its slot already holds the next one.
                         if (currentWaypoint >= waypointsList.Count)
                             currentWaypoint = 0;
                         path.ClearCorners();

@@ -103,7 +103,9 @@ public class Robot : MonoBehaviour
 
                 if (path.status != NavMeshPathStatus.PathComplete || distance <= 0.7f)
                 {
-                    currentWaypoint++;
+                    // A removed waypoint's slot already holds the next one.
+                    if (path.status == NavMeshPathStatus.PathComplete)
+                        currentWaypoint++;
                     if (currentWaypoint >= waypointsList.Count)
                         currentWaypoint = 0;
                     path.ClearCorners();

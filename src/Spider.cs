@@ -128,7 +128,11 @@ public class Spider : MonoBehaviour
                 // route loops.
                 if (path.status != NavMeshPathStatus.PathComplete || distance <= 0.7f)
                 {
-                    currentWaypoint++;
+                    // A removed waypoint's slot already holds the next one.
+                    if (path.status == NavMeshPathStatus.PathComplete)
+                    {
+                        currentWaypoint++;
+                    }
 
                     if (currentWaypoint >= waypointsList.Count)
                     {

@@ -327,8 +327,8 @@ public class BadMan : MonoBehaviour
             gameManager.SuperTime = 0;
             gameManager.LastDead = false;
         }
-        
-        gameManager.LastDead = true;
+        else
+            gameManager.LastDead = true;
         
         if (floor != 0)
             gameManager.BadManMinus(floor);

@@ -323,7 +323,7 @@ public class BadMan : MonoBehaviour
         // window, so a third quick kill starts a new pair.
         if (gameManager.SuperTime <= 3 && gameManager.LastDead)
         {
-            StartCoroutine(SuperImageShow());
+            gameManager.StartCoroutine(SuperImageShow());
             gameManager.SuperTime = 0;
             gameManager.LastDead = false;
         }

@@ -294,7 +294,7 @@ public class GoodMan : MonoBehaviour
         if (!isAlive) return;
         
         
-        StartCoroutine(NoImageShow());
+        gameManager.StartCoroutine(NoImageShow());
         
         gameManager.GoodMan--;
         isAlive = false;

@@ -72,9 +72,9 @@ public class Rocket : MonoBehaviour
         floorHeight = _floorHeight;
 
         speed = _speed; //Устанавливает скорость полета
-        // Direction is stored in local space, then used for the look rotation and for the raycast
+        // Direction is kept in world space, as given, for the look rotation and for the raycast
         // below.
-        direction = transform.InverseTransformDirection(_direction); //Устанавливает направление полета
+        direction = _direction; //Устанавливает направление полета
         transform.rotation = Quaternion.LookRotation(direction); //полает нос в направлении полета
 
         if(randomBulletContainer != null)

@@ -56,12 +56,15 @@ namespace Tests
             Transform left = GameObject.Find("LeftPivot").transform.GetChild(0);
             Transform right = GameObject.Find("RightPivot").transform.GetChild(0);
             int vibrations = Vibration.Count;
+            // A turned rocket prefab still flies toward the tap, not back at the player.
+            TestGame.Manager.GetPlayer.GetComponent<Player>().GetBullet().transform.rotation = Quaternion.Euler(0, 180, 0);
 
             game.Run("tap 0.5 0.4");
             Assert.Equal(GameState.InGame, TestGame.Manager.GameState);
             Assert.DoesNotContain("Tutor", game.Screen());
             Rocket first = All<Rocket>().Single();
             Assert.True(Vector3.Distance(first.transform.position, left.position) < 1.5f);
+            Assert.True(Vector3.Angle(first.transform.forward, Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.4f)).direction) < 30);
             Assert.Contains(AudioManager.sound.GetComponents<AudioSource>(), s => s.clip.name == "Shoot");
 
             game.Run("tap 0.5 0.4");

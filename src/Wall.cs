@@ -68,13 +68,14 @@ public class Wall : MonoBehaviour
                 else
                 {
                     // On a shifted row the last full brick would stick out past the edge, so a
-                    // half brick replaces it. The full brick v still stays at the zero position.
+                    // half brick replaces it and the full brick v is destroyed.
                     if (i != column - 1)
                     {
                         pos = origin + new Vector3(width_each * i + width_plus, height_each * count, 0);
                     }
                     else
                     {
+                        Destroy(v);
                         GameObject x1 = new GameObject();
                         MeshRenderer mr1 = x1.AddComponent<MeshRenderer>();
                         mr1.material = GetComponent<MeshRenderer>().material;

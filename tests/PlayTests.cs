@@ -90,7 +90,8 @@ namespace Tests
             Assert.Equal(0, TestGame.Manager.GoodMan);
             Shoot(game, GameObject.Find("Wall").transform);
             Assert.Null(GameObject.Find("Wall"));
-            Assert.Contains(All<Rigidbody>(), b => b.GetComponent<MeshRenderer>() && b.transform.parent?.parent == TestGame.Manager.GetEnvContainer.transform);
+            // Two rows of four bricks: four whole, then three whole and a half at each end.
+            Assert.Equal(9, All<Rigidbody>().Count(b => b.GetComponent<MeshRenderer>() && b.transform.parent?.parent == TestGame.Manager.GetEnvContainer.transform));
             Shoot(game, All<Barrel>().Single(), 2.5f);
             Assert.Contains(All<FloorCube>(), c => c.name == "CubeBrk");
 

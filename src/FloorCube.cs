@@ -46,7 +46,7 @@ public class FloorCube : MonoBehaviour
     public void HitByRocket()
     {
         // Only breakable copies fall. Intact tiles must first be replaced by CreateNewCube.
-        if (transform.name != "CubeBrk")
+        if (!transform.name.StartsWith("CubeBrk"))
         {
             return;
         }
@@ -59,7 +59,7 @@ public class FloorCube : MonoBehaviour
     private void CreateNewCube()
     {
         // Breakable copies and "EnvElem" tiles are never replaced.
-        if (transform.name == "CubeBrk" || transform.tag == "EnvElem")
+        if (transform.name.StartsWith("CubeBrk") || transform.tag == "EnvElem")
         {
             return;
         }

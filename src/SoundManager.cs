@@ -48,14 +48,14 @@ public class AudioManager : MonoBehaviour{
             {
                 newVolume = s.volume;
             }
-            // Each call adds a new AudioSource and destroys it after the clip length. Overlapping
-            // plays of the same sound therefore each keep their own source.
+            // Each call adds a new AudioSource and destroys it after the clip length at its pitch.
+            // Overlapping plays of the same sound therefore each keep their own source.
             s.audioSource = gameObject.AddComponent<AudioSource>();
             s.audioSource.clip = s.clip;
             s.audioSource.volume = newVolume;
             s.audioSource.pitch = s.pitch;
             s.audioSource.Play();
-            Destroy(s.audioSource, s.audioSource.clip.length);
+            Destroy(s.audioSource, s.audioSource.clip.length / s.pitch);
         }
     }
 }

@@ -23,6 +23,12 @@ namespace Tests
             TestGame.Values.IsSoundOn = true;
             audio.Play("Nothing");
             Assert.Contains("Warning: Wrong sound name:Nothing", EngineHost.Logs);
+
+            // A half-pitch sound plays twice its clip's length before its source goes.
+            audio.sounds.First(s => s.name == "Shoot").pitch = 0.5f;
+            audio.Play("Shoot");
+            game.Run("wait 0.75");
+            Assert.Contains(audio.GetComponents<AudioSource>(), source => source.isPlaying);
         }
     }
 }

@@ -31,7 +31,7 @@ public class DronePowerUp : MonoBehaviour {
             if (GetComponent<iTween>()._name == "DronePowerUpTween") {
                 iTween.StopByName("DronePowerUpTween");
             }
-            if (GetComponent<iTween>()._name == "DronePowerUpTween_2")
+            if (container.GetComponent<iTween>()._name == "DronePowerUpTween_2")
             {
                 iTween.StopByName("DronePowerUpTween_2");
             }

@@ -30,7 +30,10 @@ public class RocketAnimBeh : MonoBehaviour
     [ContextMenu("Restart Anim")]
     private void DebugRestartAnim()
     {
+        // Start would take the current animated angles as the rest pose, so the rest pose is kept.
+        Vector3 rest = defaultEuler;
         Start();
+        defaultEuler = rest;
         lifeTime = 0f;
     }
 }

@@ -438,9 +438,9 @@ public class GameManager : MonoBehaviour
 
         // Отдельно умирающие ракеты.
         GameObject rockets = GameObject.Find("Rockets");
-        // Find throws NullReferenceException if no "Rockets" object exists. Rockets are destroyed
-        // only when more than one child is present.
-        if (rockets.transform.childCount > 1)
+        // Find throws NullReferenceException if no "Rockets" object exists. Rockets still in flight
+        // are destroyed; one that has already hit is left to its explosion.
+        if (rockets.transform.childCount > 0)
         {
             foreach(Transform child in rockets.transform)
             {

@@ -713,9 +713,9 @@ public class GameManager : MonoBehaviour
             mainValues.Keys++;
             if (mainValues.Keys > 3) mainValues.Keys = 3;
             uIManager.AddNewKey();
-            // The current main level is stored as a non-zero marker. On level 0 the marker stays
-            // 0, so another key could be collected there.
-            mainValues.GetKeyOnLevel = mainValues.MainLevel;
+            // The current main level plus one is stored as a non-zero marker, so level 0 is marked
+            // too.
+            mainValues.GetKeyOnLevel = mainValues.MainLevel + 1;
             loadSave.SaveGame();
         }
     }

@@ -434,9 +434,9 @@ public class Player : MonoBehaviour
 
     IEnumerator HideGunsCoroutine()
     {
-        // Target is one unit behind the left gun's start position along its forward axis; the loop
-        // stops once the pivot is 2 units from it.
-        Vector3 moveBack = leftGunPos - leftPivot.transform.forward * 1f;
+        // Target is one unit behind the left gun's start position along its resting forward axis
+        // (local z); the loop stops once the pivot is 2 units from it.
+        Vector3 moveBack = leftGunPos - Vector3.forward * 1f;
 
         showGuns = false;
 

@@ -37,7 +37,7 @@ public class Rocket : MonoBehaviour
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         audioManager = gameManager.GetAudioManager;
 
-        // Adds a capsule trigger area of radius 1 at runtime in addition to the prefab's
+        // Adds a solid capsule collider of radius 1 at runtime in addition to the prefab's
         // colliders.
         gameObject.AddComponent<CapsuleCollider>().radius = 1f;
     }

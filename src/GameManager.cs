@@ -251,6 +251,7 @@ public class GameManager : MonoBehaviour
     public IEnumerator StartGame()
     {
         dronePowerUpEnableOnLevel = false;
+        EnemyOnFloor.Clear();
         dronePowerUp.SetActive(false);
         player.GetComponent<Player>().ShowGuns();
         player.GetComponent<Player>().ResetGunsRotation();

@@ -191,6 +191,8 @@ namespace Tests
         {
             using TestGame game = new TestGame();
             GoTo(game, 5, 5, 5);
+            // Lost and restarted, the boss level counts its floors' enemies afresh.
+            game.Run("tap 0.5 0.95", "click Lose button", "wait 1.5", "click First death/Restart", "wait 1", "click Daily reward/Close", "wait 1");
             Assert.NotNull(TestGame.Manager.BossLevel);
             Assert.Equal(2 * 100, All<FloorCube>().Count(c => c.tag == "NavGround"));
             Clear(game, All<BadMan>().Where(b => b.transform.position.y < 1).ToArray());

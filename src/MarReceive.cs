@@ -111,10 +111,10 @@ public class MarReceive : MonoBehaviour
     {
         // Expects a JSON object that holds both "type" (an integer, possibly quoted) and "msg". A
         // missing key or a non-numeric type throws before dispatch.
-        JsonReader ICX = new JsonReader(data);
-        JsonData CX = JsonMapper.ToObject(ICX);
-        int Type = int.Parse(CX["type"].ToString());
-        string msg = CX["msg"].ToString();
+        JsonReader reader = new JsonReader(data);
+        JsonData json = JsonMapper.ToObject(reader);
+        int Type = int.Parse(json["type"].ToString());
+        string msg = json["msg"].ToString();
         Dowork(Type, msg);
     }
     public void Dowork(int Type, string msg)

@@ -171,13 +171,13 @@ public class MarReceive : MonoBehaviour
                 break;
             case FromAndroid.onRedeemResult:
                 {
-                    JsonReader payResult = new JsonReader(msg);
-                    JsonData payR = JsonMapper.ToObject(payResult);
+                    JsonReader redeemReader = new JsonReader(msg);
+                    JsonData redeem = JsonMapper.ToObject(redeemReader);
                     // The explicit int cast needs propNumber to be a JSON integer. A quoted number
                     // throws.
-                    int propNumber = (int)payR["propNumber"];
-                    string propType = payR["propType"].ToString();
-                    string onRedeemmsg = payR["msg"].ToString();
+                    int propNumber = (int)redeem["propNumber"];
+                    string propType = redeem["propType"].ToString();
+                    string onRedeemmsg = redeem["msg"].ToString();
                     giftListener.onRedeemResult(propNumber, propType, onRedeemmsg);
                 }
                 break;

@@ -181,15 +181,13 @@ public class MarReceive : MonoBehaviour
                     giftListener.onRedeemResult(propNumber, propType, onRedeemmsg);
                 }
                 break;
-            // Code 7 is FromAndroid.onResult.
-            case 7:
+            case FromAndroid.onResult:
                 {
                     //视频广告结果，交给广告监听处理
                     adListener.RewardVideo(msg);
                 }
                 break;
-            // Code 8 is FromAndroid.onResourceResult.
-            case 8:
+            case FromAndroid.onResourceResult:
                 {
                     //获取到审核参数结果，msg为json字符串，其中包含了审核参数
                     this.QueryGameDataListener.onResourceResult(msg);

@@ -299,12 +299,12 @@ public class SDK : ADListener
         }
     }
     //视频
-    public bool Video(AReward.ADData R)
+    public bool Video(AReward.ADData request)
     {
         if (isdebug)
         {
             print("------------------------------------------------------------------------->Vides");
-            RewardCallback.Enqueue(R);
+            RewardCallback.Enqueue(request);
             // Test mode answers right away with the inspector value. fail=0 and Finish=1 line up
             // with the "0" and "1" result codes.
             RewardVideo(((int) video).ToString());
@@ -313,7 +313,7 @@ public class SDK : ADListener
 
         if (marReceive.getVideoFlag())
         {
-            RewardCallback.Enqueue(R);
+            RewardCallback.Enqueue(request);
             marReceive.ShowReward();
             return true;
         }
@@ -409,8 +409,8 @@ public class SDK : ADListener
         {
             AndroidToast("领取失败~ \n 视频中途退出。。。。。");
         }
-        AReward.ADData R = RewardCallback.Dequeue();
-        R.SuccesscCallback?.Invoke(code=="1"?true:false, R.OperValue);
+        AReward.ADData request = RewardCallback.Dequeue();
+        request.SuccesscCallback?.Invoke(code=="1"?true:false, request.OperValue);
         if (code == "1") UIManager.ui.AddViewToFreeNoAds(1);
     }
 }

@@ -190,9 +190,9 @@ public class SDK : ADListener
 
         // Contact is false only for the XIAOMI and HUAWEI channel codes. OpenGame is true only for
         // OPPO.
-        Contact = AndroidHonor.Honornumber == AndroidHonor.XIAOMI || AndroidHonor.Honornumber == AndroidHonor.HUAWEI ? false : true;
+        Contact = !(AndroidHonor.Honornumber == AndroidHonor.XIAOMI || AndroidHonor.Honornumber == AndroidHonor.HUAWEI);
 
-        OpenGame = AndroidHonor.Honornumber == AndroidHonor.OPPO ? true : false;
+        OpenGame = AndroidHonor.Honornumber == AndroidHonor.OPPO;
     }
 
     void OnEnable()
@@ -410,7 +410,7 @@ public class SDK : ADListener
             AndroidToast("领取失败~ \n 视频中途退出。。。。。");
         }
         AReward.ADData request = RewardCallback.Dequeue();
-        request.SuccesscCallback?.Invoke(code=="1"?true:false, request.OperValue);
+        request.SuccesscCallback?.Invoke(code == "1", request.OperValue);
         if (code == "1") UIManager.ui.AddViewToFreeNoAds(1);
     }
 }

@@ -11,8 +11,7 @@ public class openGame : MonoBehaviour
 
     private void OnEnable()
     {
-        bool isop = FindObjectOfType<SDK>().OpenGame;
-        this.gameObject.SetActive(isop);
+        this.gameObject.SetActive(FindObjectOfType<SDK>().OpenGame);
     }
 
     public void openClick() {

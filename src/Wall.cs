@@ -40,8 +40,8 @@ public class Wall : MonoBehaviour
         
         // The bricks are built under an empty parent at the wall position, and then rotated with
         // it. This keeps the grid in the wall's local plane.
-        GameObject x = new GameObject();
-        x.transform.position = transform.position;
+        GameObject bricks = new GameObject();
+        bricks.transform.position = transform.position;
         
         // Centre of the bottom-left brick, computed in world axes before rotation.
         Vector3 origin = new Vector3(transform.position.x - width / 2 + width_each / 2,
@@ -50,15 +50,15 @@ public class Wall : MonoBehaviour
         {
             for (int i = 0; i < column; i++)
             {
-                GameObject v = new GameObject();
-                MeshRenderer mr = v.AddComponent<MeshRenderer>();
+                GameObject brick = new GameObject();
+                MeshRenderer mr = brick.AddComponent<MeshRenderer>();
                 mr.material = GetComponent<MeshRenderer>().material;
                 mr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
                 mr.receiveShadows = false;
-                v.AddComponent<MeshFilter>().mesh = GetComponent<MeshFilter>().mesh;
-                v.AddComponent<Rigidbody>();
-                v.AddComponent<BoxCollider>();
-                v.transform.localScale = new Vector3(width_each, height_each,
+                brick.AddComponent<MeshFilter>().mesh = GetComponent<MeshFilter>().mesh;
+                brick.AddComponent<Rigidbody>();
+                brick.AddComponent<BoxCollider>();
+                brick.transform.localScale = new Vector3(width_each, height_each,
                     transform.localScale.z);
                 Vector3 pos = Vector3.zero;
                 if (order % 2 != 0)
@@ -68,51 +68,51 @@ public class Wall : MonoBehaviour
                 else
                 {
                     // On a shifted row the last full brick would stick out past the edge, so a
-                    // half brick replaces it and the full brick v is destroyed.
+                    // half brick replaces it and the full brick is destroyed.
                     if (i != column - 1)
                     {
                         pos = origin + new Vector3(width_each * i + width_plus, height_each * count, 0);
                     }
                     else
                     {
-                        Destroy(v);
-                        GameObject x1 = new GameObject();
-                        MeshRenderer mr1 = x1.AddComponent<MeshRenderer>();
+                        Destroy(brick);
+                        GameObject halfBrick = new GameObject();
+                        MeshRenderer mr1 = halfBrick.AddComponent<MeshRenderer>();
                         mr1.material = GetComponent<MeshRenderer>().material;
                         mr1.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
                         mr1.receiveShadows = false;
-                        x1.AddComponent<MeshFilter>().mesh = GetComponent<MeshFilter>().mesh;
-                        x1.AddComponent<Rigidbody>();
-                        x1.AddComponent<BoxCollider>();
-                        x1.transform.localScale = new Vector3(width_each/2, height_each,
+                        halfBrick.AddComponent<MeshFilter>().mesh = GetComponent<MeshFilter>().mesh;
+                        halfBrick.AddComponent<Rigidbody>();
+                        halfBrick.AddComponent<BoxCollider>();
+                        halfBrick.transform.localScale = new Vector3(width_each/2, height_each,
                             transform.localScale.z);
                         Vector3 pos1 = origin + new Vector3(width_each * i + width_plus/2, height_each * count, 0);
-                        x1.transform.position = pos1;
-                        x1.transform.parent = x.transform;
+                        halfBrick.transform.position = pos1;
+                        halfBrick.transform.parent = bricks.transform;
                         
                     }
                     // The first brick of a shifted row also gets a half brick at its left, filling
                     // the gap at the wall edge.
                     if(i == 0)
                     {
-                        GameObject x1 = new GameObject();
-                        MeshRenderer mr1 = x1.AddComponent<MeshRenderer>();
+                        GameObject halfBrick = new GameObject();
+                        MeshRenderer mr1 = halfBrick.AddComponent<MeshRenderer>();
                         mr1.material = GetComponent<MeshRenderer>().material;
                         mr1.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
                         mr1.receiveShadows = false;
-                        x1.AddComponent<MeshFilter>().mesh = GetComponent<MeshFilter>().mesh;
-                        x1.AddComponent<Rigidbody>();
-                        x1.AddComponent<BoxCollider>();
-                        x1.transform.localScale = new Vector3(width_each / 2, height_each,
+                        halfBrick.AddComponent<MeshFilter>().mesh = GetComponent<MeshFilter>().mesh;
+                        halfBrick.AddComponent<Rigidbody>();
+                        halfBrick.AddComponent<BoxCollider>();
+                        halfBrick.transform.localScale = new Vector3(width_each / 2, height_each,
                             transform.localScale.z);
                         Vector3 pos1 = origin + new Vector3(width_each * i - width_plus / 2, height_each * count, 0);
-                        x1.transform.position = pos1;
-                        x1.transform.parent = x.transform;
+                        halfBrick.transform.position = pos1;
+                        halfBrick.transform.parent = bricks.transform;
                     }
                 }
                 
-                v.transform.position = pos;
-                v.transform.parent = x.transform;
+                brick.transform.position = pos;
+                brick.transform.parent = bricks.transform;
             }
 
             order++;
@@ -120,8 +120,8 @@ public class Wall : MonoBehaviour
                
         // The parent's rotation is set after the bricks are placed, so they turn about the wall's
         // centre.
-        x.transform.rotation = transform.rotation;
-        x.transform.parent = envContainer.transform;
+        bricks.transform.rotation = transform.rotation;
+        bricks.transform.parent = envContainer.transform;
         Destroy(gameObject);
     }
     

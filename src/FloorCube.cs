@@ -13,7 +13,7 @@ public class FloorCube : MonoBehaviour
     
     private GameManager gameManager = null;
     
-    private GameObject envContainer;
+    private GameObject levelContainer;
     
     private ObjectsPool poolObjects;
     
@@ -24,7 +24,7 @@ public class FloorCube : MonoBehaviour
     private void Start()
     {
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
-        envContainer = gameManager.GetLevelContainer;
+        levelContainer = gameManager.GetLevelContainer;
         startPos = transform.position;
     }
     
@@ -50,10 +50,9 @@ public class FloorCube : MonoBehaviour
         {
             return;
         }
-        Rigidbody r;
-        r = GetComponent<Rigidbody>();
-        r.isKinematic = false;
-        r.useGravity = true;
+        Rigidbody body = GetComponent<Rigidbody>();
+        body.isKinematic = false;
+        body.useGravity = true;
     }
 
     private void CreateNewCube()
@@ -63,7 +62,7 @@ public class FloorCube : MonoBehaviour
         {
             return;
         }
-        GameObject x = Instantiate(levelCubeBrkPrefab, transform.position, transform.rotation, envContainer.transform);
+        Instantiate(levelCubeBrkPrefab, transform.position, transform.rotation, levelContainer.transform);
         Destroy(gameObject);
     }
 

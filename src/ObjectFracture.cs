@@ -31,10 +31,10 @@ public class ObjectFracture : MonoBehaviour
         {
             return;
         }
-        GameObject x = Instantiate(destroyPrefab, transform.position, transform.rotation, envContainer.transform);
+        GameObject brokenCopy = Instantiate(destroyPrefab, transform.position, transform.rotation, envContainer.transform);
         // The broken copy keeps this object's scale, so the pieces match the original size.
-        x.transform.localScale = transform.localScale;
-        x.transform.position = transform.position;
+        brokenCopy.transform.localScale = transform.localScale;
+        brokenCopy.transform.position = transform.position;
         Destroy(gameObject);
         
     }

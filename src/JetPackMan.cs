@@ -61,21 +61,19 @@ public class JetPackMan : MonoBehaviour
             Movement();
            
         }
-
-        var y=transform.position.y;
     }
 
     private void Movement()
     {
         // The height is zeroed on both points so that only the horizontal distance counts and the
         // flying height never changes.
-        var temp=new Vector3(transform.position.x, 0 ,transform.position.z);
-        var temp2 = new Vector3(waypointsList[currentWaypoint].transform.position.x,0,waypointsList[currentWaypoint].transform.position.z);
+        var flatPosition=new Vector3(transform.position.x, 0 ,transform.position.z);
+        var flatWaypoint = new Vector3(waypointsList[currentWaypoint].transform.position.x,0,waypointsList[currentWaypoint].transform.position.z);
         
-        if (Vector3.Distance(temp, temp2) > .1f)
+        if (Vector3.Distance(flatPosition, flatWaypoint) > .1f)
         {
 
-            var newDir = temp2- temp;
+            var newDir = flatWaypoint- flatPosition;
             var tarDir =Vector3.RotateTowards(transform.parent.transform.forward,
                 newDir, Time.deltaTime * speedRotation , 0);
 

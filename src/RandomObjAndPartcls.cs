@@ -48,14 +48,14 @@ public class RandomObjAndPartcls : MonoBehaviour, IBulletHit
     /// Waits a frame for the reparenting to take effect, then hides the box, plays the particles,
     /// and after 2 s destroys both.
     /// </summary>
-    private IEnumerator ShowPartcls(GameObject obj)
+    private IEnumerator ShowPartcls(GameObject particles)
     {
         yield return new WaitForEndOfFrame();
         activeBox.GetComponent<MeshRenderer>().enabled = false;
-        obj.SetActive(true);
-        obj.GetComponent<ParticleSystem>().Play();
+        particles.SetActive(true);
+        particles.GetComponent<ParticleSystem>().Play();
         yield return new WaitForSeconds(2f);
-        Destroy(obj);
+        Destroy(particles);
         Destroy(this.gameObject);
     }
 }

@@ -11,10 +11,10 @@ public class MatchCanvas : MonoBehaviour
     float match = 0.5f;
     private void Start()
     {
-        StartCoroutine(ei());
+        StartCoroutine(SetMatchAfterDelay());
     }
 
-     private IEnumerator ei()
+     private IEnumerator SetMatchAfterDelay()
     {
         yield return new WaitForSeconds(0.1f);
         // 0.5625 is 9:16, which gives a match of 0.5. A 3:4 screen gives 0.5 + (1.333 - 1) * 1.5,

@@ -32,7 +32,7 @@ public class SwipeInput : MonoBehaviour
 			Touch t = Input.GetTouch(0);
 			if(t.phase == TouchPhase.Began)
 			{
-				startPos = new Vector2(t.position.x/(float)Screen.width, t.position.y/(float)Screen.width);
+				startPos = new Vector2(t.position.x/Screen.width, t.position.y/Screen.width);
 				startTime = Time.time;
 			}
 			if(t.phase == TouchPhase.Ended)
@@ -40,7 +40,7 @@ public class SwipeInput : MonoBehaviour
 				if(Time.time - startTime > MAX_SWIPE_TIME) // press too long
 					return; 
 
-				Vector2 endPos = new Vector2(t.position.x/(float)Screen.width, t.position.y/(float)Screen.width);
+				Vector2 endPos = new Vector2(t.position.x/Screen.width, t.position.y/Screen.width);
 
 				Vector2 swipe = new Vector2(endPos.x - startPos.x, endPos.y - startPos.y);
 

@@ -5,18 +5,18 @@ public class RocketAnimBeh : MonoBehaviour
     [SerializeField] float amplitude = 15f;
     [SerializeField] float freq = 1f;
 
-    private float p1;
-    private float p2;
-    private float p3;
+    private float xFreq;
+    private float yFreq;
+    private float zFreq;
 
     private Vector3 defaultEuler;
     private float lifeTime;
 
     private void Start()
     {
-        p1 = 7.1f * Random.Range(0.5f, 1.5f) * freq;
-        p2 = 3.9f * Random.Range(0.5f, 1.5f) * freq;
-        p3 = 1f * Random.Range(0.5f, 1.5f) * freq;
+        xFreq = 7.1f * Random.Range(0.5f, 1.5f) * freq;
+        yFreq = 3.9f * Random.Range(0.5f, 1.5f) * freq;
+        zFreq = 1f * Random.Range(0.5f, 1.5f) * freq;
 
         defaultEuler = transform.localEulerAngles;
     }
@@ -24,7 +24,7 @@ public class RocketAnimBeh : MonoBehaviour
     private void Update()
     {
         lifeTime += Time.deltaTime;
-        transform.localEulerAngles = defaultEuler + new Vector3(Mathf.Sin(lifeTime * p1), Mathf.Sin(lifeTime * p2), Mathf.Cos(lifeTime * p3) * 5) * amplitude;
+        transform.localEulerAngles = defaultEuler + new Vector3(Mathf.Sin(lifeTime * xFreq), Mathf.Sin(lifeTime * yFreq), Mathf.Cos(lifeTime * zFreq) * 5) * amplitude;
     }
 
     [ContextMenu("Restart Anim")]

@@ -32,7 +32,7 @@ public class TouchControls : MonoBehaviour
     private  Vector2 clickStartPosition = Vector2.zero;
     private  Vector2 clickEndPosition = Vector2.zero;
     private  Vector2 clickPosition = Vector2.zero;
-    private  Vector3 cameraStartPosition = Vector3.zero;
+    private  Vector3 cameraStartAngles = Vector3.zero;
     [SerializeField] private bool blockTouchControls;
     private  float aimSensitivity;
     private bool zoom;
@@ -141,7 +141,7 @@ public class TouchControls : MonoBehaviour
             if (mouseButtonDown == false)
             {
                 clickStartPosition = Camera.main.ScreenToViewportPoint(Input.mousePosition);
-                cameraStartPosition = Camera.main.transform.localRotation.eulerAngles;
+                cameraStartAngles = Camera.main.transform.localRotation.eulerAngles;
                 // Pressing on the aim button zooms in and uses the zoomed sensitivity; a press
                 // elsewhere aims with normal sensitivity and fires nothing on release.
                 if (CheckIfClickedOnObject("AimButton"))
@@ -205,8 +205,8 @@ public class TouchControls : MonoBehaviour
         var y = (clickEndPosition.y - clickStartPosition.y) * -1;
 
         Camera.main.transform.localRotation =
-            Quaternion.Euler(new Vector3(cameraStartPosition.x + y *aimSensitivity,
-                cameraStartPosition.y + x * aimSensitivity, cameraStartPosition.z));
+            Quaternion.Euler(new Vector3(cameraStartAngles.x + y *aimSensitivity,
+                cameraStartAngles.y + x * aimSensitivity, cameraStartAngles.z));
     
     }
     

@@ -214,17 +214,17 @@ public class TouchControls : MonoBehaviour
     /// Tests all UI hits under the pointer by exact object name; true if any hit matches, false if
     /// none.
     /// </summary>
-    public bool CheckIfClickedOnObject(string _object)
+    public bool CheckIfClickedOnObject(string objectName)
     {
         bool isClicked = false;
-        PointerEventData p = new PointerEventData(EventSystem.current);
-        p.pointerId = -1;
-        p.position = Input.mousePosition;
+        PointerEventData pointerData = new PointerEventData(EventSystem.current);
+        pointerData.pointerId = -1;
+        pointerData.position = Input.mousePosition;
         List<RaycastResult> hits = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(p, hits);
+        EventSystem.current.RaycastAll(pointerData, hits);
         for (int i = 0; i < hits.Count; i++)
         {
-            if (hits[i].gameObject.transform.name == _object)
+            if (hits[i].gameObject.transform.name == objectName)
             {
                 isClicked = true;
             }

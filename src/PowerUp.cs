@@ -10,7 +10,7 @@ public class PowerUp : MonoBehaviour
     /// </summary>
     private static int powerUpDurationLevels = 3; // длительность в уровнях
     public static int powerUpOffLevel = 0; // при каком бы уровне бонус пропал 
-    private static float speeedPowerUp = 3;
+    private static float speedPowerUp = 3;
     public GameObject shopPreviewPosition;
     public static bool showPowerUpWindow = false;
 
@@ -56,7 +56,7 @@ public class PowerUp : MonoBehaviour
     {
         if (IsActive())
         {
-            return PowerUp.speeedPowerUp;
+            return PowerUp.speedPowerUp;
         }
         return 1;
     }

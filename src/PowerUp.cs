@@ -77,11 +77,10 @@ public class PowerUp : MonoBehaviour
     public void PowerUpAd()
     {
         gameObject.GetComponent<UiHelper>().SelfClose();
-        AReward.ADData b;
         // ReSharper disable once UseObjectOrCollectionInitializer
-        b = default(AReward.ADData);
-        b.adtype = AReward.ADtype.Vides;
-        b.SuccesscCallback = callback;
-        SDK.Instance.Video(b);
+        AReward.ADData data = default(AReward.ADData);
+        data.adtype = AReward.ADtype.Vides;
+        data.SuccesscCallback = callback;
+        SDK.Instance.Video(data);
     }
 }

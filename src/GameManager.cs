@@ -38,7 +38,7 @@ public class GameManager : MonoBehaviour
     private int levelCycled;
     // Кол-во поворотов до смены направления.
     private int rotationChangeLeft;
-    private int rotarionChange = 2; // ЭТО ПОСТОЯННОЕ ЗНАЧЕНИЕ.
+    private int rotationChange = 2; // ЭТО ПОСТОЯННОЕ ЗНАЧЕНИЕ.
     // Префабы уровней для спавна.
     private List<GameObject> levelPrefab = new List<GameObject>();
    
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
             AnalyticsAndAdsTelbetor.ApplicationSession();
         }
 
-        rotationChangeLeft = rotarionChange;
+        rotationChangeLeft = rotationChange;
 
 		// The button is looked up by name, so it must exist and be active in the scene for
 		// GameObject.Find to return it.

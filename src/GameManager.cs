@@ -601,8 +601,7 @@ public class GameManager : MonoBehaviour
     // Вызывается в дропдауне смены промо объекта (нужно для дебага).
     public void ChangePromoObject(Dropdown change)
     {
-        GameObject pos = null;
-        pos = GameObject.Find("PromoElem");
+        GameObject pos = GameObject.Find("PromoElem");
 
         if (pos == null)
             return;
@@ -624,8 +623,7 @@ public class GameManager : MonoBehaviour
     // Вызывается в тогле, что показывает спавн объекта (нужно для дебага).
     public void ShowSpawnPoint(Toggle change)
     {
-        GameObject pos = null;
-        pos = GameObject.Find("PromoElem");
+        GameObject pos = GameObject.Find("PromoElem");
 
         if (pos == null)
             return;

@@ -484,14 +484,14 @@ public class GameManager : MonoBehaviour
 
         uIManager.UpdateShopAttention();
         
-        foreach (Transform obj in levelContainer.transform)
+        foreach (Transform child in levelContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
-        foreach (Transform obj in envContainer.transform)
+        foreach (Transform child in envContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
         StartCoroutine(player.GetComponent<Player>().ReturnPlayerPosition());
@@ -516,14 +516,14 @@ public class GameManager : MonoBehaviour
 
         uIManager.ClearUI();
 
-        foreach (Transform obj in levelContainer.transform)
+        foreach (Transform child in levelContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
-        foreach (Transform obj in envContainer.transform)
+        foreach (Transform child in envContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
         
         StartCoroutine(StartGame());
@@ -542,14 +542,14 @@ public class GameManager : MonoBehaviour
 
         uIManager.ClearUI();
 
-        foreach (Transform obj in levelContainer.transform)
+        foreach (Transform child in levelContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
-        foreach (Transform obj in envContainer.transform)
+        foreach (Transform child in envContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
         
         level = 0;
@@ -577,14 +577,14 @@ public class GameManager : MonoBehaviour
         goodMan = 0;
         badMan = 0;
 
-        foreach (Transform obj in levelContainer.transform)
+        foreach (Transform child in levelContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
-        foreach (Transform obj in envContainer.transform)
+        foreach (Transform child in envContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
         StartCoroutine(StartGame());
@@ -653,14 +653,14 @@ public class GameManager : MonoBehaviour
 
         uIManager.ClearUI();
 
-        foreach (Transform obj in levelContainer.transform)
+        foreach (Transform child in levelContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
-        foreach (Transform obj in envContainer.transform)
+        foreach (Transform child in envContainer.transform)
         {
-            Destroy(obj.gameObject);
+            Destroy(child.gameObject);
         }
 
         StartCoroutine(StartGame());
@@ -694,11 +694,11 @@ public class GameManager : MonoBehaviour
     // Вызывается при лозе, применяет риджитбоди к объекту и он падает вниз со всеми детьми.
     public void DropLevelDown()
     {
-        foreach(Transform obj in levelContainer.transform)
+        foreach(Transform child in levelContainer.transform)
         {
-            if (obj.gameObject.GetComponent<Rigidbody>() == null)
+            if (child.gameObject.GetComponent<Rigidbody>() == null)
             {
-                obj.gameObject.AddComponent<Rigidbody>();
+                child.gameObject.AddComponent<Rigidbody>();
             }
         }
     }

@@ -25,10 +25,10 @@ public class ObjectsPool : MonoBehaviour
             Queue<GameObject> poolQueue = new Queue<GameObject>();
             for (int i = 0; i < pool.size; i++)
             {
-                GameObject obj = Instantiate(pool.prefab);
-                obj.SetActive(false);
-                obj.transform.parent = this.transform;
-                poolQueue.Enqueue(obj);
+                GameObject pooledObject = Instantiate(pool.prefab);
+                pooledObject.SetActive(false);
+                pooledObject.transform.parent = this.transform;
+                poolQueue.Enqueue(pooledObject);
             }
             // Add throws if two Pool entries share a tag.
             poolDictionary.Add(pool.tag, poolQueue);
@@ -64,10 +64,10 @@ public class ObjectsPool : MonoBehaviour
                 int missing = pool.size - poolDictionary[pool.tag].Count;
                 for (int i = 0; i < missing; i++)
                 {
-                    GameObject obj = Instantiate(pool.prefab);
-                    obj.SetActive(false);
-                    obj.transform.parent = this.transform;
-                    poolDictionary[pool.tag].Enqueue(obj);
+                    GameObject pooledObject = Instantiate(pool.prefab);
+                    pooledObject.SetActive(false);
+                    pooledObject.transform.parent = this.transform;
+                    poolDictionary[pool.tag].Enqueue(pooledObject);
                 }
             }
         }

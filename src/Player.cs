@@ -237,32 +237,32 @@ public class Player : MonoBehaviour
             }
             // Returns quietly when the promo object is not in the scene.
             if (targetObj == null) { return; }
-            float doubleSpeed = 0.5f;
+            float moveStep = 0.5f;
             if (act == "forward")
             {
-                targetObj.transform.localPosition -= Vector3.forward * doubleSpeed;
+                targetObj.transform.localPosition -= Vector3.forward * moveStep;
             }
             if (act == "backward")
             {
-                targetObj.transform.localPosition += Vector3.forward * doubleSpeed;
+                targetObj.transform.localPosition += Vector3.forward * moveStep;
             }
             //right-left
             if (act == "right")
             {
-                targetObj.transform.localPosition -= Vector3.right * doubleSpeed;
+                targetObj.transform.localPosition -= Vector3.right * moveStep;
             }
             if (act == "left")
             {
-                targetObj.transform.localPosition += Vector3.right * doubleSpeed;
+                targetObj.transform.localPosition += Vector3.right * moveStep;
             }
             //up-down
             if (act == "up")
             {
-                targetObj.transform.localPosition += Vector3.up * doubleSpeed;
+                targetObj.transform.localPosition += Vector3.up * moveStep;
             }
             if (act == "down")
             {
-                targetObj.transform.localPosition -= Vector3.up * doubleSpeed;
+                targetObj.transform.localPosition -= Vector3.up * moveStep;
             }
             //rotate Y
             if (act == "rotateL")

@@ -328,9 +328,9 @@ public class Player : MonoBehaviour
         }
 
         //spawn new guns
-        GameObject[] getGuns = guns[change.value].GunsPrefabs;
-        leftCannon = Instantiate(getGuns[0], leftPivot.transform);
-        rightCannon = Instantiate(getGuns[1], rightPivot.transform);
+        GameObject[] gunPrefabs = guns[change.value].GunsPrefabs;
+        leftCannon = Instantiate(gunPrefabs[0], leftPivot.transform);
+        rightCannon = Instantiate(gunPrefabs[1], rightPivot.transform);
 
         if (!isActive)
         {

@@ -348,15 +348,15 @@ public class Rocket : MonoBehaviour
     /// <summary>
     /// Метод медленного уничтожения следов ракеты 
     /// </summary>
-    /// <param name="trail"></param>
-    private void TrailParentNull(GameObject trail)
+    /// <param name="container"></param>
+    private void TrailParentNull(GameObject container)
     {
         // Destroy is deferred, so each child is unparented immediately to shrink childCount;
         // otherwise the loop would never end.
-        while (trail.transform.childCount != 0)
+        while (container.transform.childCount != 0)
         {
-            Destroy(trail.transform.GetChild(0).gameObject, 1f);
-            trail.transform.GetChild(0).transform.parent = null;
+            Destroy(container.transform.GetChild(0).gameObject, 1f);
+            container.transform.GetChild(0).transform.parent = null;
         }
     }
 }

@@ -364,9 +364,9 @@ public class Player : MonoBehaviour
         // height is reached.
         while (yMaxPos > transform.position.y)
         {
-            float distCovered = (Time.time - startTime);
-            float fracJourney = distCovered / duration;
-            transform.position += transform.up * (upSpeed * speedChange.Evaluate(fracJourney)) * Time.deltaTime;
+            float elapsedTime = (Time.time - startTime);
+            float elapsedFraction = elapsedTime / duration;
+            transform.position += transform.up * (upSpeed * speedChange.Evaluate(elapsedFraction)) * Time.deltaTime;
             if (transform.position.y > yMaxPos)
             {
                 // Clamps the overshoot so the hero stops exactly at hightPos.

@@ -368,8 +368,8 @@ public class Daily : MonoBehaviour
             for (int i = 0; i < questsToDo.Count; i++)
             {
                 bool questDone = false;
-                int poa = 0;
-                int poa2 = 0;
+                int progress = 0;
+                int target = 0;
                 // Each branch clamps its counter down to the target once it is reached. The shown
                 // count then never goes past the target, and later events start from that clamped
                 // value.
@@ -384,8 +384,8 @@ public class Daily : MonoBehaviour
                         doneQuests++;
                     }
                     questUis[i].QuestValueText(killedEnemies + "/" + questsToDo[i].valueToReach);
-                    poa = killedEnemies;
-                    poa2 = questsToDo[i].valueToReach;
+                    progress = killedEnemies;
+                    target = questsToDo[i].valueToReach;
 
                 }
                 if (questsToDo[i].questType == QuestType.PassLevel)
@@ -399,8 +399,8 @@ public class Daily : MonoBehaviour
                         doneQuests++;
                     }
                     questUis[i].QuestValueText(passedLevels + "/" + questsToDo[i].valueToReach);
-                    poa = passedLevels;
-                    poa2 = questsToDo[i].valueToReach;
+                    progress = passedLevels;
+                    target = questsToDo[i].valueToReach;
                 }
                 if (questsToDo[i].questType == QuestType.Buy)
                 {
@@ -413,8 +413,8 @@ public class Daily : MonoBehaviour
                         doneQuests++;
                     }
                     questUis[i].QuestValueText(itemsPurchased + "/" + questsToDo[i].valueToReach);
-                    poa = itemsPurchased;
-                    poa2 = questsToDo[i].valueToReach;
+                    progress = itemsPurchased;
+                    target = questsToDo[i].valueToReach;
                 }
                 if (questsToDo[i].questType == QuestType.EarnMoney)
                 {
@@ -427,8 +427,8 @@ public class Daily : MonoBehaviour
                         doneQuests++;
                     }
                     questUis[i].QuestValueText(moneyEarned + "/" + questsToDo[i].valueToReach);
-                    poa = moneyEarned;
-                    poa2 = questsToDo[i].valueToReach;
+                    progress = moneyEarned;
+                    target = questsToDo[i].valueToReach;
                 }
                 if (questsToDo[i].questType == QuestType.OpenBoxes)
                 {
@@ -441,8 +441,8 @@ public class Daily : MonoBehaviour
                         doneQuests++;
                     }
                     questUis[i].QuestValueText(openBoxes + "/" + questsToDo[i].valueToReach);
-                    poa = openBoxes;
-                    poa2 = questsToDo[i].valueToReach;
+                    progress = openBoxes;
+                    target = questsToDo[i].valueToReach;
                 }
                 questUis[i].SetPrizeText(questsToDo[i].prize.ToString());
                 //Make visible Buttons
@@ -457,10 +457,10 @@ public class Daily : MonoBehaviour
                 }
                 // Progress is shown as a fraction of 1. For example, 3 of 7 gives (100/7)*3 ≈
                 // 42.86, which is passed as 0.43.
-                float progressFloat = (100f / poa2) * poa;
+                float progressFloat = (100f / target) * progress;
                 // Forces exactly 1 when complete, so float rounding cannot leave the bar just
                 // short.
-                if (poa == poa2) { progressFloat = 100f; }
+                if (progress == target) { progressFloat = 100f; }
                 questUis[i].SetProgressBar(progressFloat / 100);
             }
         }

@@ -308,7 +308,7 @@ public class Daily : MonoBehaviour
     /// <summary>
     /// Refreshes only when the window is open; it is found by its object name.
     /// </summary>
-    public static void TruyToUpdateDailyWindow()
+    public static void TryToUpdateDailyWindow()
     {
         GameObject dailyWindow = GameObject.Find("DAYLY_window");
         if (dailyWindow != null)

@@ -366,7 +366,7 @@ public class GameManager : MonoBehaviour
             Daily.InitNewQuests();
             Daily.showDailyWindowInLobby = true;
             gameObject.GetComponent<LoadSave>().SaveGame();
-            Daily.TruyToUpdateDailyWindow();
+            Daily.TryToUpdateDailyWindow();
         }
 
         uIManager.CheckShowDaily();

@@ -500,14 +500,14 @@ public class MainValues : MonoBehaviour
                 Daily.InitNewQuests();
                 Daily.showDailyWindowInLobby = true;
                 gameObject.GetComponent<LoadSave>().SaveGame();
-                Daily.TruyToUpdateDailyWindow();
+                Daily.TryToUpdateDailyWindow();
             }
             else if (hours.Contains("-"))
             {
                 Daily.InitNewQuests();
                 Daily.showDailyWindowInLobby = true;
                 gameObject.GetComponent<LoadSave>().SaveGame();
-                Daily.TruyToUpdateDailyWindow();
+                Daily.TryToUpdateDailyWindow();
             }
 
             // Asks the ad SDK only while someone is subscribed.

@@ -207,7 +207,7 @@ public class Daily : MonoBehaviour
         itemsPurchased = 0;
         moneyEarned = 0;
         openBoxes = 0;
-        todayNumber = Mathf.RoundToInt(DateTime.Today.Day);
+        todayNumber = DateTime.Today.Day;
         questsToDo.Clear();
         todayPrizeReceived = false;
         if (daysNQuestsList[questDayNumber] == null)

@@ -164,8 +164,7 @@ public class ChestBox : MonoBehaviour
             adButton.GetComponent<Button>().interactable = false;
         }
 
-        string design2 = "KeyMore";
-        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", design2);
+        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "KeyMore");
 
     }
     /// <summary>

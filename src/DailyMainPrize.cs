@@ -100,8 +100,7 @@ public class DailyMainPrize : MonoBehaviour
             claimPrizeButton.GetComponent<Button>().interactable = false;
              
         }
-        string design2 = "DailySkin";
-        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", design2);
+        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "DailySkin");
     }
 
     private void ShowLegendaryGun()

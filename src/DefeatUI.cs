@@ -19,11 +19,9 @@ public class DefeatUI : MonoBehaviour
    
        public void FirstDeath()
        {
-           string design1 = "all";
-           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "finish", design1);
+           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "finish", "all");
            // The level is reported as MainLevel + 1, so MainLevel 0 is sent as "1".
-           string design2 = string.Format("{0}", gameManagerObject.GetComponent<GameManager>().gameObject.GetComponent<MainValues>().MainLevel + 1);
-           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "fail", design2);
+           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "fail", string.Format("{0}", gameManagerObject.GetComponent<GameManager>().gameObject.GetComponent<MainValues>().MainLevel + 1));
            
            firstTimeDeadLayer.SetActive(true);
        
@@ -32,18 +30,15 @@ public class DefeatUI : MonoBehaviour
 
        public void NotFirstDeath()
        {
-           string design1 = "all";
-           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "finish", design1);
-           string design2 = string.Format("{0}", gameManager.gameObject.GetComponent<MainValues>().MainLevel + 1);
-           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "fail", design2);
+           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "finish", "all");
+           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "fail", string.Format("{0}", gameManager.gameObject.GetComponent<MainValues>().MainLevel + 1));
            
            firstTimeDeadLayer.SetActive(false);
            
            notFirstTimeDeadLayer.SetActive(true);
            // The skip-level impression is logged only here, because only this layer carries that
            // ad.
-           string design3 = "SkipLevel";
-           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", design3);
+           GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "SkipLevel");
        }
 
     

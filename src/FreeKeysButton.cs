@@ -26,8 +26,7 @@ public class FreeKeysButton : MonoBehaviour {
             GetComponent<Button>().interactable = false;
         }
 
-        string design1 = "FreeKey";
-        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", design1);
+        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "FreeKey");
     }
 
     private void OnEnable()

@@ -279,10 +279,8 @@ public class UIManager : MonoBehaviour
 			gameManager.GameState = GameState.InGame;
 			ShowUIfor(GameState.InGame);
 
-			string line_3 = "start";
-			GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Basic", "click", line_3, false, "");
-			string line_4 = string.Format("{0}", mainValues.MainLevel + 1);
-			GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "enter", line_4, false, "");
+			GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Basic", "click", "start", false, "");
+			GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "enter", string.Format("{0}", mainValues.MainLevel + 1), false, "");
 		}
 		tutor.SetActive(state);
 
@@ -326,8 +324,7 @@ public class UIManager : MonoBehaviour
 		StartCoroutine(ClaimCoroutine(mainValues.CoinsForLevel));
 		SDK.Instance.Inters();
 
-		string line_3 = "Next";
-		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "click", line_3, false, "");
+		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "click", "Next", false, "");
 	}
 
 	IEnumerator ClaimCoroutine(int prizeCoins)
@@ -573,8 +570,7 @@ public class UIManager : MonoBehaviour
 		gameManager.GetComponent<TouchControls>().SetBlockTouchControls(true);
 		ShopUI.shopOpen = true;
 
-		string line_3 = "Shop";
-		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "User-Processes", "click", line_3, false, "");
+		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "User-Processes", "click", "Shop", false, "");
 
 	}
 
@@ -665,8 +661,7 @@ public class UIManager : MonoBehaviour
 		daily.GetComponent<Fade>().SetActiveState(true);
 		daily.GetComponent<Daily>().UpdateQuestUI();
 
-		string line_3 = "Daily";
-		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "User-Processes", "click", line_3, false, "");
+		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "User-Processes", "click", "Daily", false, "");
 
 	}
 
@@ -730,8 +725,7 @@ public class UIManager : MonoBehaviour
 
 		AnalyticsAndAdsTelbetor.SendEvent("powerup_window_open");
 
-		string line_3 = "Ignite";
-		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", line_3, false, "");
+		GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "Ignite", false, "");
 	}
 
 	public void ClosePowerUp()

@@ -113,13 +113,10 @@ public class VictoryUI : MonoBehaviour
     {
         goodText.gameObject.SetActive(false);
         //Добавление аналитики
-        string placement = "all";
-        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "finish", placement, false);
+        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "finish", "all", false);
 
-        string placement1 = $"{(gameManager.gameObject.GetComponent<MainValues>().MainLevel + 1)}";
-        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "success", placement1, false);
-        string placement2 = $"CoinMore";
-        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", placement2, false);
+        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Stage", "success", $"{(gameManager.gameObject.GetComponent<MainValues>().MainLevel + 1)}", false);
+        GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "CoinMore", false);
         // Normal levels count the multiplier from 6 down to 3; boss levels count from 10 down to
         // 5.
         if (gameManager.BossLevel == null)
@@ -200,8 +197,7 @@ public class VictoryUI : MonoBehaviour
         if (AnalyticsAndAdsTelbetor.IsRewardedVideoAvailable())
         {
             prizeAdButton.interactable = true;
-            string placement1 = $"SkinUnlock";
-            GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", placement1, false);
+            GarvotroAnalyticsManager.DesignEvent(GarvotroLogType.GarvotroSdk, "Ad", "impression", "SkinUnlock", false);
         }
         else
             prizeAdButton.interactable = false;

@@ -180,7 +180,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	IEnumerator WinSequence()
 	{
-		bool showRandomPrizze = true;
+		bool showRandomPrize = true;
 		WinSequenceNext = false;
 
 		victory.SetActive(true);
@@ -217,7 +217,7 @@ public class UIManager : MonoBehaviour
 			yield return new WaitForSeconds(1);
 			victory.GetComponent<Animator>().SetTrigger("WinPrize");
 			victory.GetComponent<VictoryUI>().ShowPrizeAdButton();
-			showRandomPrizze = false;
+			showRandomPrize = false;
 			while (!WinSequenceNext)
 			{
 				yield return new WaitForEndOfFrame();
@@ -233,7 +233,7 @@ public class UIManager : MonoBehaviour
 			//Chest box
 			StartCoroutine(OpenChestBox());
 
-			showRandomPrizze = false;
+			showRandomPrize = false;
 			while (!WinSequenceNext)
 			{
 				yield return new WaitForEndOfFrame();
@@ -244,7 +244,7 @@ public class UIManager : MonoBehaviour
 
 		// Shown only when neither the fill box prize nor the chest appeared this win, and once
 		// enough levels passed; the counter restarts at 0.
-		if (showRandomPrizze && mainValues.CurrentLevelsWithoutAds >= mainValues.LevelsWithoutAds)
+		if (showRandomPrize && mainValues.CurrentLevelsWithoutAds >= mainValues.LevelsWithoutAds)
 		{
 			mainValues.CurrentLevelsWithoutAds = 0;
 

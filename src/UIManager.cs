@@ -752,13 +752,13 @@ public class UIManager : MonoBehaviour
 		GameManager.StartSequenceNext = true;
 	}
 
-	public void LoadingIcon(Transform parnt, bool isActive)
+	public void LoadingIcon(Transform parent, bool isActive)
 	{
 		loadingIco.SetActive(isActive);
 		if (isActive)
 		{
 			// Reparented under the caller and centred in it.
-			loadingIco.transform.parent = parnt;
+			loadingIco.transform.parent = parent;
 			loadingIco.GetComponent<RectTransform>().localPosition = Vector3.zero;
 		}
 	}

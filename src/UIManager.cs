@@ -260,7 +260,7 @@ public class UIManager : MonoBehaviour
 		}
 
 		// Reached only after every wait above has been released.
-		gameManager.GetComponent<GameManager>().NextLevel();
+		gameManager.NextLevel();
 		yield return new WaitForEndOfFrame();
 	}
 

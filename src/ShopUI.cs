@@ -92,9 +92,9 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     void OpenActiveGunInPreview()
     {
-        foreach(Transform ss in shopPreviewPosition.transform)
+        foreach(Transform child in shopPreviewPosition.transform)
         {
-            Destroy(ss.gameObject);
+            Destroy(child.gameObject);
         }
         for(int i = 0; i < mainValues.ClassicGunsList.Count; i++)
         {
@@ -121,9 +121,9 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     void OpenActiveBulletInPreview()
     {
-        foreach (Transform ss in shopPreviewPosition.transform)
+        foreach (Transform child in shopPreviewPosition.transform)
         {
-            Destroy(ss.gameObject);
+            Destroy(child.gameObject);
         }
         for (int i = 0; i < mainValues.ClassicBulletsList.Count; i++)
         {
@@ -276,9 +276,9 @@ public class ShopUI : MonoBehaviour
         selectedCell.SetActive(true);
         selectedCell.transform.position = cells[id].transform.position;
 
-        foreach(Transform ss in shopPreviewPosition.transform)
+        foreach(Transform child in shopPreviewPosition.transform)
         {
-            Destroy(ss.gameObject);
+            Destroy(child.gameObject);
         }
         if (activeTab == MainTab.Guns)
         {
@@ -466,7 +466,7 @@ public class ShopUI : MonoBehaviour
         gunsTab.GetComponent<ButtonUI>().IsInteractable(false);
         closeButon.GetComponent<Button>().interactable = false;
 
-        var currentComponent = gameManagerObject.GetComponent<GameManager>();
+        var gameManager = gameManagerObject.GetComponent<GameManager>();
 
         // The roll lasts 1 to 4 seconds from now. For example, with Time.time 10 and a roll of
         // 2.5, it stops after 12.5.
@@ -538,7 +538,7 @@ public class ShopUI : MonoBehaviour
             cells[closedObj[id]].GetComponent<Image>().sprite = mainValues.ClassicGunsList[closedObj[id]].GetComponent<ShopItem>().ItemImage;
 
             AnalyticsAndAdsTelbetor.SendEvent("Gun_purchased_c", (closedObj[id] + 1).ToString());
-            currentComponent.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicGunsList[closedObj[id]].name, value: price.ToString());
+            gameManager.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicGunsList[closedObj[id]].name, value: price.ToString());
         }
         if (activeTab == MainTab.Bullets)
         {
@@ -546,7 +546,7 @@ public class ShopUI : MonoBehaviour
             cells[closedObj[id]].GetComponent<Image>().sprite = mainValues.ClassicBulletsList[closedObj[id]].GetComponent<ShopItem>().ItemImage;
 
             AnalyticsAndAdsTelbetor.SendEvent("Rocket_purchased_c", (closedObj[id] + 1).ToString());
-            currentComponent.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicBulletsList[closedObj[id]].name, value: price.ToString());
+            gameManager.GetComponent<AnalyticsModule>().AppsFlyerPurchased(name: mainValues.ClassicBulletsList[closedObj[id]].name, value: price.ToString());
             if (!PowerUp.IsActive())
                 PowerUp.showPowerUpWindow = true;
         }

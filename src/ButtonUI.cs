@@ -8,7 +8,7 @@ public class ButtonUI : MonoBehaviour
     /// <summary>
     /// Exactly one of the two objects is active afterwards.
     /// </summary>
-    public void ChengeState(bool state)
+    public void ChangeState(bool state)
     {
         if (state)
         {

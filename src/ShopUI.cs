@@ -189,8 +189,8 @@ public class ShopUI : MonoBehaviour
     /// </summary>
     public void OpenGunsTab()
     {
-        gunsTab.GetComponent<ButtonUI>().ChengeState(true);
-        bulletsTab.GetComponent<ButtonUI>().ChengeState(false);
+        gunsTab.GetComponent<ButtonUI>().ChangeState(true);
+        bulletsTab.GetComponent<ButtonUI>().ChangeState(false);
         tabNameText.text = gunsText;
         unlockAsPlay.SetActive(false);
         adButtons.SetActive(true);
@@ -202,8 +202,8 @@ public class ShopUI : MonoBehaviour
     }
     public void OpenBulletsTab()
     {
-        gunsTab.GetComponent<ButtonUI>().ChengeState(false);
-        bulletsTab.GetComponent<ButtonUI>().ChengeState(true);
+        gunsTab.GetComponent<ButtonUI>().ChangeState(false);
+        bulletsTab.GetComponent<ButtonUI>().ChangeState(true);
         tabNameText.text = bulletsText;
         unlockAsPlay.SetActive(false);
         adButtons.SetActive(true);

@@ -26,14 +26,14 @@ public class KeyBar : MonoBehaviour
     {
         //key count
         int count = mainValues.Keys;
-        int num = 0;
+        int litKeys = 0;
         for(int i = 0; i < keyPos.Count; i++)
         {
             // The first Keys slots are lit; any slots beyond the count are shown off.
-            if (num < count)
+            if (litKeys < count)
             {
                 keyPos[i].GetComponent<UnityEngine.UI.Image>().sprite = keyOn;
-                num++;
+                litKeys++;
             }
             else
                 keyPos[i].GetComponent<UnityEngine.UI.Image>().sprite = keyOff;

@@ -61,13 +61,13 @@ public class ChestBox : MonoBehaviour
     public void UpdateKeys()
     {
         int keys      = mainValues.Keys;
-        int tempCount = 0;
+        int shownKeys = 0;
         for (int i = 0; i < keyPos.Count; i++)
         {
-            if (tempCount < keys)
+            if (shownKeys < keys)
             {
                 keyPos[i].SetActive(true);
-                tempCount++;
+                shownKeys++;
             }
             else
             {

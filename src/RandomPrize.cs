@@ -37,9 +37,9 @@ public class RandomPrize : MonoBehaviour
 
         // Clears any preview left from an earlier showing, so only one bullet model sits under the
         // preview anchor.
-        foreach (Transform i in shopPreviewPosition.transform)
+        foreach (Transform child in shopPreviewPosition.transform)
         {
-            Destroy(i.gameObject);
+            Destroy(child.gameObject);
         }
 
         // Peek leaves the bullet at the head of the queue. It is dequeued only on a successful ad

@@ -21,17 +21,17 @@ public class FreeNoAdsButton : MonoBehaviour
             gameObject.SetActive(false);
         }
         //flag
-        bool flag = false;
+        bool hasUnclaimedPrize = false;
         // Expects Stage and ClaimPrize to hold at least 6 entries, including the super package at
         // index 5.
         for (int i = 0; i < 6; i++)
         {
             if (MainValues.mainValues.CountFreeNoADs >= MainValues.mainValues.Stage[i] && !MainValues.mainValues.ClaimPrize[i])
             {
-                flag = true;
+                hasUnclaimedPrize = true;
             }
         }
         //show attention
-        attention.SetActive(flag);
+        attention.SetActive(hasUnclaimedPrize);
     }
 }

@@ -49,42 +49,42 @@ public class FreeNoAds : MonoBehaviour
         // stage.
         if (MainValues.mainValues.CountFreeNoADs > 90)
             MainValues.mainValues.CountFreeNoADs = 90;
-        int currentValue = 0;
+        int stageIndex = 0;
         // Finds the first stage the count has not passed; a count equal to a stage value still
         // maps to that stage's index.
         for (int i = 0; i < MainValues.mainValues.Stage.Count; i++)
         {
             if (MainValues.mainValues.CountFreeNoADs > MainValues.mainValues.Stage[i])
-                currentValue = i + 1;
+                stageIndex = i + 1;
         }
-        // Keeps the index inside the Stage list so Stage[currentValue] below never goes out of
+        // Keeps the index inside the Stage list so Stage[stageIndex] below never goes out of
         // range.
-        if (currentValue > MainValues.mainValues.Stage.Count - 1)
-            currentValue = MainValues.mainValues.Stage.Count - 1;
+        if (stageIndex > MainValues.mainValues.Stage.Count - 1)
+            stageIndex = MainValues.mainValues.Stage.Count - 1;
         // Pixels of bar per watched ad; with NeedToWatchAds at 90 this is 731 / 90, about 8.12.
-        float coef  = progressBarMax / MainValues.mainValues.NeedToWatchAds;
-        float value = 120 * currentValue;
+        float pixelsPerAd = progressBarMax / MainValues.mainValues.NeedToWatchAds;
+        float barWidth = 120 * stageIndex;
 
-        float value2 = 0.0f;
-        if (currentValue != 0)
+        float stageGap = 0.0f;
+        if (stageIndex != 0)
         {
             // Each passed stage adds a fixed 120-pixel segment, plus a partial fill that depends
             // on the gap between the neighbouring stage values.
-            value = 120 * (currentValue + 1);
-            value2 = MainValues.mainValues.Stage[currentValue] - MainValues.mainValues.Stage[currentValue - 1];
-            value += 15f / value2 * (MainValues.mainValues.CountFreeNoADs - MainValues.mainValues.Stage[currentValue]) * coef;
+            barWidth = 120 * (stageIndex + 1);
+            stageGap = MainValues.mainValues.Stage[stageIndex] - MainValues.mainValues.Stage[stageIndex - 1];
+            barWidth += 15f / stageGap * (MainValues.mainValues.CountFreeNoADs - MainValues.mainValues.Stage[stageIndex]) * pixelsPerAd;
         }
         else
         {
             // First stage: the fill grows in proportion to the count over Stage[0]; a Stage[0] of
             // zero would divide by zero.
-            value += 15f / MainValues.mainValues.Stage[currentValue] * MainValues.mainValues.CountFreeNoADs * coef;
+            barWidth += 15f / MainValues.mainValues.Stage[stageIndex] * MainValues.mainValues.CountFreeNoADs * pixelsPerAd;
         }
 
-        // The bar is centred on its own width, so the X position moves by half of value to keep
+        // The bar is centred on its own width, so the X position moves by half of barWidth to keep
         // the left edge at progressBarX - progressBarMax / 2.
-        progressBarTop.GetComponent<RectTransform>().anchoredPosition = new Vector2(progressBarX - progressBarMax / 2f + value / 2f, 3.9f);
-        progressBarTop.GetComponent<RectTransform>().sizeDelta = new Vector2(value, 52f);
+        progressBarTop.GetComponent<RectTransform>().anchoredPosition = new Vector2(progressBarX - progressBarMax / 2f + barWidth / 2f, 3.9f);
+        progressBarTop.GetComponent<RectTransform>().sizeDelta = new Vector2(barWidth, 52f);
     }
 
     //money prize for watching ads
@@ -238,10 +238,10 @@ public class FreeNoAds : MonoBehaviour
     private void InstantiateCoin(int coinWeight, Vector3 position)
     {
         // The Money prefab is loaded from Resources and must carry a MoneyMove component.
-        GameObject moneyTmp = (GameObject)Instantiate(Resources.Load("Evvadex/UI/Money"), moneyLayer.transform);
-        moneyTmp.transform.position = position;
-        moneyTmp.GetComponent<MoneyMove>().CoinWeight = coinWeight;
-        moneyTmp.GetComponent<MoneyMove>().SetGameManager = GameManager.gameManager.gameObject;
-        moneyTmp.GetComponent<MoneyMove>().CollectPoint = coinCollectPoint;
+        GameObject coin = (GameObject)Instantiate(Resources.Load("Evvadex/UI/Money"), moneyLayer.transform);
+        coin.transform.position = position;
+        coin.GetComponent<MoneyMove>().CoinWeight = coinWeight;
+        coin.GetComponent<MoneyMove>().SetGameManager = GameManager.gameManager.gameObject;
+        coin.GetComponent<MoneyMove>().CollectPoint = coinCollectPoint;
     }
 }

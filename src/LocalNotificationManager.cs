@@ -14,30 +14,30 @@ public sealed class LocalNotificationManager : GarvotroSingleMonoBehaviour<Local
     // status
     private bool isPause;
 
-    // NotiFlg
-    private int NotiFlg { get { return CryptoPrefs.GetInt("NotificationFlg", 0); } set { CryptoPrefs.SetInt("NotificationFlg", value); } }
-    private string[] NotiStr = { "0", "1" };
+    // NotificationIndex
+    private int NotificationIndex { get { return CryptoPrefs.GetInt("NotificationFlg", 0); } set { CryptoPrefs.SetInt("NotificationFlg", value); } }
+    private string[] notificationTexts = { "0", "1" };
     bool canAddFlg = false;
 
     /// <summary>
     /// Not random: it advances the persisted index and wraps. From a stored 0 it yields index 1,
     /// then 0, then 1, and the index survives restarts.
     /// </summary>
-    private string RandomString()
+    private string NextNotificationText()
     {
-        NotiFlg += 1;
-        if(NotiFlg >= NotiStr.Length)
+        NotificationIndex += 1;
+        if(NotificationIndex >= notificationTexts.Length)
         {
-            NotiFlg = 0;
+            NotificationIndex = 0;
         }
 
-        return NotiStr[NotiFlg];
+        return notificationTexts[NotificationIndex];
     }
 
     private void Awake()
     {
-        NotiStr[0] = LocalizationManager.GetTermTranslation("Notification/SignIn", true, 0, true, false, null, null);
-        NotiStr[1] = LocalizationManager.GetTermTranslation("Notification/Offline", true, 0, true, false, null, null);
+        notificationTexts[0] = LocalizationManager.GetTermTranslation("Notification/SignIn", true, 0, true, false, null, null);
+        notificationTexts[1] = LocalizationManager.GetTermTranslation("Notification/Offline", true, 0, true, false, null, null);
     }
     private static readonly string ChannelId = "garvotro-" + StaticStringsURLScheme.MyURLSchemes.ToLower() + "-notification";
     public void Init()
@@ -58,7 +58,7 @@ public sealed class LocalNotificationManager : GarvotroSingleMonoBehaviour<Local
         if(isFocus != true)
         {
             // With the stored index at 0, these three calls return Offline, SignIn, Offline.
-            AddCommonLocalNotifications(RandomString(), RandomString(), RandomString(), true);
+            AddCommonLocalNotifications(NextNotificationText(), NextNotificationText(), NextNotificationText(), true);
         }
     }
 

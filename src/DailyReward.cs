@@ -78,7 +78,7 @@ public class DailyReward : MonoBehaviour
 
         string hour = (24 - 1 - time.Hour).ToString();
         string minutes = (60 - 1 - time.Minute).ToString();
-        string secinds = (60 - 1 - time.Second).ToString();
+        string seconds = (60 - 1 - time.Second).ToString();
 
         // Pads one-digit values to two digits so the countdown keeps a fixed HH:MM:SS width.
         if (hour.Length == 1)
@@ -89,12 +89,12 @@ public class DailyReward : MonoBehaviour
         {
             minutes = "0" + minutes;
         }
-        if (secinds.Length == 1)
+        if (seconds.Length == 1)
         {
-            secinds = "0" + secinds;
+            seconds = "0" + seconds;
         }
 
-        string text = hour + ":" + minutes + ":" + secinds;
+        string text = hour + ":" + minutes + ":" + seconds;
         nextRewardTimeTextII.text = nextRewardTimeText.text = "下次奖励 " + text;
     }
 

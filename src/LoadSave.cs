@@ -134,7 +134,7 @@ public class LoadSave : MonoBehaviour
     /// Written into every save. LoadGame compares a file's version to this to decide which
     /// migration steps to run, so raise it whenever the saved layout or meaning changes.
     /// </summary>
-    private string ver = "8";
+    private string saveVersion = "8";
 
     void Awake()
     {
@@ -148,7 +148,7 @@ public class LoadSave : MonoBehaviour
     /// </summary>
     void PrepareData()
     {
-        savedData.version = ver;
+        savedData.version = saveVersion;
         savedData.firstStart = gameManager.FirstStart;
 
         savedData.epicBulletsQueue.Clear();
@@ -401,7 +401,7 @@ public class LoadSave : MonoBehaviour
             // Migration from older saves. Each step runs for its own version and every older one,
             // so an old save gets all the later steps too. They run before the values below are
             // applied, so the added data flows into the normal restore path.
-            if (data.version != ver)
+            if (data.version != saveVersion)
             {
                 // Saves from version 5 drop this PlayerPrefs key so the code that reads it treats
                 // it as unset.

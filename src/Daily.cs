@@ -81,15 +81,15 @@ public class Daily : MonoBehaviour
     public class DaysAndQuests
     {
         public int day;
-        public int easyQusetNumber;
-        public int normalQusetNumber;
-        public int hardQusetNumber;
-        public DaysAndQuests(int _day, int _easyQusetNumber, int _normalQusetNumber, int _hardQusetNumber)
+        public int easyQuestNumber;
+        public int normalQuestNumber;
+        public int hardQuestNumber;
+        public DaysAndQuests(int _day, int _easyQuestNumber, int _normalQuestNumber, int _hardQuestNumber)
         {
             day = _day;
-            easyQusetNumber = _easyQusetNumber;
-            normalQusetNumber = _normalQusetNumber;
-            hardQusetNumber = _hardQusetNumber;
+            easyQuestNumber = _easyQuestNumber;
+            normalQuestNumber = _normalQuestNumber;
+            hardQuestNumber = _hardQuestNumber;
         }
     }
 
@@ -220,7 +220,7 @@ public class Daily : MonoBehaviour
             int qType = 0;
             if (i == 0)
             {
-                qType = daysNQuestsList[questDayNumber].easyQusetNumber;
+                qType = daysNQuestsList[questDayNumber].easyQuestNumber;
                 // Prizes are rounded to a multiple of 10. For example, with CoinsForLevel 100 the
                 // normal slot gives 175/10 = 17.5, which rounds to 18, so the prize is 180. The
                 // hard slot gives 250.
@@ -229,12 +229,12 @@ public class Daily : MonoBehaviour
             }
             if (i == 1)
             {
-                qType = daysNQuestsList[questDayNumber].normalQusetNumber;
+                qType = daysNQuestsList[questDayNumber].normalQuestNumber;
                 q.prize = Mathf.RoundToInt((mainValues.CoinsForLevel * 1.75f) / 10) * 10;
             }
             if (i == 2)
             {
-                qType = daysNQuestsList[questDayNumber].hardQusetNumber;
+                qType = daysNQuestsList[questDayNumber].hardQuestNumber;
                 q.prize = Mathf.RoundToInt((mainValues.CoinsForLevel * 2.5f) / 10) * 10;
             }
             if (qType == 1)

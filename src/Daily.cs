@@ -132,32 +132,21 @@ public class Daily : MonoBehaviour
         if (questsDictionary.Count == 0)
         {
             //Easy
-            DailyQuestPrefab dailyQuestPrefab = new DailyQuestPrefab(DailyQuestType.Easy, 10, 3, 1, Mathf.RoundToInt((mainValues.CoinsForLevel* 1.5f)), 0);
-            questsDictionary.Add(DailyQuestType.Easy, dailyQuestPrefab);
+            questsDictionary.Add(DailyQuestType.Easy, new DailyQuestPrefab(DailyQuestType.Easy, 10, 3, 1, Mathf.RoundToInt((mainValues.CoinsForLevel* 1.5f)), 0));
             //Normal
-            DailyQuestPrefab dailyQuestPrefab2 = new DailyQuestPrefab(DailyQuestType.Normal, 25, 7, 2, Mathf.RoundToInt((mainValues.CoinsForLevel * 3f)), 0);
-            questsDictionary.Add(DailyQuestType.Normal, dailyQuestPrefab2);
+            questsDictionary.Add(DailyQuestType.Normal, new DailyQuestPrefab(DailyQuestType.Normal, 25, 7, 2, Mathf.RoundToInt((mainValues.CoinsForLevel * 3f)), 0));
             //Hard
-            DailyQuestPrefab dailyQuestPrefab3 = new DailyQuestPrefab(DailyQuestType.Hard, 50, 12, 12, Mathf.RoundToInt((mainValues.CoinsForLevel * 10f)), 12);
-            questsDictionary.Add(DailyQuestType.Hard, dailyQuestPrefab3);
+            questsDictionary.Add(DailyQuestType.Hard, new DailyQuestPrefab(DailyQuestType.Hard, 50, 12, 12, Mathf.RoundToInt((mainValues.CoinsForLevel * 10f)), 12));
 
-            DaysAndQuests daysAndQuests1 = new DaysAndQuests(1, 1, 2, 4);
-            daysNQuestsList.Add(daysAndQuests1);
-            DaysAndQuests daysAndQuests2 = new DaysAndQuests(2, 3, 1, 2);
-            daysNQuestsList.Add(daysAndQuests2);
-            DaysAndQuests daysAndQuests3 = new DaysAndQuests(3, 4, 3, 1);
-            daysNQuestsList.Add(daysAndQuests3);
-            DaysAndQuests daysAndQuests4 = new DaysAndQuests(4, 2, 4, 3);
-            daysNQuestsList.Add(daysAndQuests4);
+            daysNQuestsList.Add(new DaysAndQuests(1, 1, 2, 4));
+            daysNQuestsList.Add(new DaysAndQuests(2, 3, 1, 2));
+            daysNQuestsList.Add(new DaysAndQuests(3, 4, 3, 1));
+            daysNQuestsList.Add(new DaysAndQuests(4, 2, 4, 3));
 
-            DaysAndQuests daysAndQuests5 = new DaysAndQuests(5, 1, 2, 4);
-            daysNQuestsList.Add(daysAndQuests5);
-            DaysAndQuests daysAndQuests6 = new DaysAndQuests(6, 3, 1, 2);
-            daysNQuestsList.Add(daysAndQuests6);
-            DaysAndQuests daysAndQuests7 = new DaysAndQuests(7, 4, 3, 1);
-            daysNQuestsList.Add(daysAndQuests7);
-            DaysAndQuests daysAndQuests8 = new DaysAndQuests(8, 2, 4, 3);
-            daysNQuestsList.Add(daysAndQuests8);
+            daysNQuestsList.Add(new DaysAndQuests(5, 1, 2, 4));
+            daysNQuestsList.Add(new DaysAndQuests(6, 3, 1, 2));
+            daysNQuestsList.Add(new DaysAndQuests(7, 4, 3, 1));
+            daysNQuestsList.Add(new DaysAndQuests(8, 2, 4, 3));
         }
         // Counters are copied in after the tables are built, so a load restores progress over
         // fresh tables.

@@ -38,9 +38,9 @@ public class UpgradeButtonsUI : MonoBehaviour
 
     private MainValues mainValues;
     private GameManager gameManager;
-    private bool notEnouth;
-    private bool notEnouthMoney;
-    private bool notEnouthPower;
+    private bool notEnough;
+    private bool notEnoughMoney;
+    private bool notEnoughPower;
 
     private void Awake()
     {
@@ -56,21 +56,21 @@ public class UpgradeButtonsUI : MonoBehaviour
 
     private void OnEnable()
     {
-        notEnouth = false;
-        notEnouthMoney = false;
-        notEnouthPower = false;
+        notEnough = false;
+        notEnoughMoney = false;
+        notEnoughPower = false;
         adButtonName = "";
         // The flags are set from the coin totals at enable time and are not recomputed after a
         // purchase.
         if (mainValues.Coins < mainValues.MoneyUpgradePrice)
         {
-            notEnouth = true;
-            notEnouthMoney = true;
+            notEnough = true;
+            notEnoughMoney = true;
         }
         if (mainValues.Coins < mainValues.PowerUpgradePrice)
         {
-            notEnouth = true;
-            notEnouthPower = true;
+            notEnough = true;
+            notEnoughPower = true;
         }
     }
 
@@ -191,7 +191,7 @@ public class UpgradeButtonsUI : MonoBehaviour
     /// </summary>
     public void callback(bool isSuccessc, int value)
     {
-        notEnouth = false;
+        notEnough = false;
         if (isSuccessc)
         {
             // Raising the price here keeps the price in step with the level, as a coin purchase

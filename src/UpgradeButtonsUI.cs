@@ -261,8 +261,8 @@ public class UpgradeButtonsUI : MonoBehaviour
 
         while (Time.time <= _shakeTimeWithStartTime)
         {
-            float interPos = Time.time - startTime;
-            float shakeY = Mathf.Exp(-1 * interPos) * Mathf.Sin(25 * 2 * Mathf.PI * 10 * interPos * Mathf.Deg2Rad) * 10;
+            float elapsed = Time.time - startTime;
+            float shakeY = Mathf.Exp(-1 * elapsed) * Mathf.Sin(25 * 2 * Mathf.PI * 10 * elapsed * Mathf.Deg2Rad) * 10;
             shakeObject.transform.position = new Vector3(shakeObject.transform.position.x, oldPos.y + shakeY, shakeObject.transform.position.z);
             yield return new WaitForFixedUpdate();
         }

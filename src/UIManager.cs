@@ -375,11 +375,11 @@ public class UIManager : MonoBehaviour
 
 	void InstantiateCoin(int coinWeight, Vector3 position)
 	{
-		GameObject instantiateObject = (GameObject)Instantiate(Resources.Load("Evvadex/UI/Money"), moneyLayer.transform);
-		instantiateObject.transform.position = position;
-		instantiateObject.GetComponent<MoneyMove>().CoinWeight = coinWeight;
-		instantiateObject.GetComponent<MoneyMove>().SetGameManager = gameManager.transform.gameObject;
-		instantiateObject.GetComponent<MoneyMove>().CollectPoint = coinCollectPoint;
+		GameObject coin = (GameObject)Instantiate(Resources.Load("Evvadex/UI/Money"), moneyLayer.transform);
+		coin.transform.position = position;
+		coin.GetComponent<MoneyMove>().CoinWeight = coinWeight;
+		coin.GetComponent<MoneyMove>().SetGameManager = gameManager.transform.gameObject;
+		coin.GetComponent<MoneyMove>().CollectPoint = coinCollectPoint;
 	}
 
 	IEnumerator UpdateFillBox()

@@ -347,11 +347,11 @@ public class VictoryUI : MonoBehaviour
 
     private void InstantiateCoin(int coinWeight, Vector3 position)
     {
-        GameObject moneyObj = Instantiate(Resources.Load("Evvadex/UI/Money") as GameObject, moneyLayer.transform);
-                moneyObj.transform.position = position;
-                moneyObj.GetComponent<MoneyMove>().CoinWeight = coinWeight;
-                moneyObj.GetComponent<MoneyMove>().SetGameManager = gameManager.transform.gameObject;
-                moneyObj.GetComponent<MoneyMove>().CollectPoint = coinCollectPoint;
+        GameObject coin = Instantiate(Resources.Load("Evvadex/UI/Money") as GameObject, moneyLayer.transform);
+                coin.transform.position = position;
+                coin.GetComponent<MoneyMove>().CoinWeight = coinWeight;
+                coin.GetComponent<MoneyMove>().SetGameManager = gameManager.transform.gameObject;
+                coin.GetComponent<MoneyMove>().CollectPoint = coinCollectPoint;
     }
     #endregion
 }

@@ -213,7 +213,7 @@ public class BadMan : MonoBehaviour
             default:
                 break;
         }
-        endOfTheRope.GetComponent<EndOfRope>().SetConnetctedObject(gameObject);
+        endOfTheRope.GetComponent<EndOfRope>().SetConnectedObject(gameObject);
     }
     
     /// <summary>
@@ -443,7 +443,7 @@ public class BadMan : MonoBehaviour
         foreach (Transform item in _transform)
         {
 
-            RagdollInObgectState(item, state);
+            RagdollInObjectState(item, state);
 
             if (item.childCount != 0)
                 SelectAllChildren(item, state);
@@ -453,7 +453,7 @@ public class BadMan : MonoBehaviour
             gameObject.GetComponent<Animator>().enabled = false;
     }
     
-    private void RagdollInObgectState(Transform _transform, bool state)
+    private void RagdollInObjectState(Transform _transform, bool state)
     {
         if (state)
         {

@@ -280,7 +280,7 @@ public class BadManBig : MonoBehaviour
     {
         foreach (Transform child in _transform)
         {
-            RagdollInObgectState(child, state);
+            RagdollInObjectState(child, state);
 
             if (child.childCount != 0)
             {
@@ -291,7 +291,7 @@ public class BadManBig : MonoBehaviour
         if (state)
             gameObject.GetComponent<Animator>().enabled = false;
     }
-    void RagdollInObgectState(Transform _transform, bool state)
+    void RagdollInObjectState(Transform _transform, bool state)
     {
         // Objects tagged "Arrow", such as projectiles stuck in the body, keep their own physics
         // state, but their children are still visited.

@@ -12,7 +12,7 @@ public class EndOfRope : MonoBehaviour
         return connectedObject;
     }
 
-    public void SetConnetctedObject(GameObject _gameObject)
+    public void SetConnectedObject(GameObject _gameObject)
     {
         connectedObject = _gameObject;     
     }

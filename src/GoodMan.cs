@@ -207,7 +207,7 @@ public class GoodMan : MonoBehaviour
         }
         
         // Lets the rope end know which character hangs from it.
-        endOfTheRope.GetComponent<EndOfRope>().SetConnetctedObject(gameObject);
+        endOfTheRope.GetComponent<EndOfRope>().SetConnectedObject(gameObject);
     }
     
 
@@ -380,7 +380,7 @@ public class GoodMan : MonoBehaviour
     {
         foreach (Transform child in _transform)
         {
-            RagdollInObgectState(child, state);
+            RagdollInObjectState(child, state);
 
             if (child.childCount != 0)
             {
@@ -392,7 +392,7 @@ public class GoodMan : MonoBehaviour
         if(state) gameObject.GetComponent<Animator>().enabled = false;
     }
     
-    private void RagdollInObgectState(Transform _transform, bool state)
+    private void RagdollInObjectState(Transform _transform, bool state)
     {
         if (state)
         {

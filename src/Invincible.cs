@@ -236,7 +236,7 @@ public class Invincible : MonoBehaviour
     {
         foreach (Transform child in _transform)
         {
-            RagdollInObgectState(child, state);
+            RagdollInObjectState(child, state);
 
             if (child.childCount != 0)
             {
@@ -247,7 +247,7 @@ public class Invincible : MonoBehaviour
         if (state)
             gameObject.GetComponent<Animator>().enabled = false;
     }
-    void RagdollInObgectState(Transform _transform, bool state)
+    void RagdollInObjectState(Transform _transform, bool state)
     {
         if (_transform.tag == "Arrow")
             return;

@@ -225,7 +225,7 @@ public class JetPackMan : MonoBehaviour
         foreach (Transform item in _transform)
         {
 
-            RagdollInObgectState(item, state);
+            RagdollInObjectState(item, state);
 
             if (item.childCount != 0)
                 SelectAllChildren(item, state);
@@ -235,7 +235,7 @@ public class JetPackMan : MonoBehaviour
             gameObject.GetComponent<Animator>().enabled = false;
     }
     
-    private void RagdollInObgectState(Transform _transform, bool state)
+    private void RagdollInObjectState(Transform _transform, bool state)
     {
         // The object named "Collider" is the separate hit collider and is skipped here; it is
         // switched on and off by Start and HitCharacterByRocket.

@@ -217,7 +217,7 @@ public class Robot : MonoBehaviour
     {
         foreach (Transform child in _transform)
         {
-            RagdollInObgectState(child, state);
+            RagdollInObjectState(child, state);
 
             if (child.childCount != 0)
             {
@@ -228,7 +228,7 @@ public class Robot : MonoBehaviour
         if (state)
             gameObject.GetComponent<Animator>().enabled = false;
     }
-    void RagdollInObgectState(Transform _transform, bool state)
+    void RagdollInObjectState(Transform _transform, bool state)
     {
         if (_transform.tag == "Arrow")
             return;

@@ -280,7 +280,7 @@ public class RobotW : MonoBehaviour
     {
         foreach (Transform _trans in _transform)
         {
-            RagdollInObgectState(_trans, state);
+            RagdollInObjectState(_trans, state);
 
             // Recursion continues below "Arrow"-tagged objects; only the tagged object itself is
             // left unchanged.
@@ -299,7 +299,7 @@ public class RobotW : MonoBehaviour
 
     }
 
-    private void RagdollInObgectState(Transform _transform, bool state)
+    private void RagdollInObjectState(Transform _transform, bool state)
     {
         if (_transform.tag == "Arrow")
         {

@@ -25,7 +25,7 @@ public class AReward : MonoBehaviour
         /// Gets true only when the video result code is "1", together with OperValue passed back
         /// unchanged.
         /// </summary>
-        public System.Action<bool, int> SuccesscCallback;
+        public System.Action<bool, int> SuccessCallback;
         public int OperValue;
     }
 

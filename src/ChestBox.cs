@@ -170,9 +170,9 @@ public class ChestBox : MonoBehaviour
     /// <summary>
     /// Rewarded video result. The loading icon is cleared whether or not the video succeeded.
     /// </summary>
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             GetNewKeys();
             AnalyticsAndAdsTelbetor.SendEvent("Video__chestroom_keys");
@@ -187,7 +187,7 @@ public class ChestBox : MonoBehaviour
           mainValues.GetComponent<UIManager>().LoadingIcon(adButton.transform, true);
         AReward.ADData data = default(AReward.ADData);
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback = callback;
+        data.SuccessCallback = callback;
         SDK.Instance.Video(data); 
     }
     

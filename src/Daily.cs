@@ -499,9 +499,9 @@ public class Daily : MonoBehaviour
     /// Ad result handler. value is the questId passed as OperValue in SkipQuestAd. On success the
     /// quest's counter jumps to its target so the quest shows as done, and the game is saved.
     /// </summary>
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             if (questsToDo[value].questType == QuestType.Kill)
             {
@@ -542,7 +542,7 @@ public class Daily : MonoBehaviour
         mainValues.GetComponent<UIManager>().LoadingIcon(questUis[questId].GetComponent<QuestUI>().questSkipButton.transform, true);
         AReward.ADData adData = new AReward.ADData();
         adData.adtype = AReward.ADtype.Vides;
-        adData.SuccesscCallback = callback;
+        adData.SuccessCallback = callback;
         adData.OperValue = questId;
         SDK.Instance.Video(adData);
     }

@@ -130,9 +130,9 @@ public class DailyMainPrize : MonoBehaviour
        
     }
 
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             // Makes the same queue check as the preview, so the reward matches what was shown.
             if (mainValues.LegendaryGunsQueue.Count != 0)
@@ -180,7 +180,7 @@ public class DailyMainPrize : MonoBehaviour
     {
         AReward.ADData data = default(AReward.ADData);
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback = callback;
+        data.SuccessCallback = callback;
         SDK.Instance.Video(data);
     }
 

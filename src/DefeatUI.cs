@@ -42,9 +42,9 @@ public class DefeatUI : MonoBehaviour
        }
 
     
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             // The level is skipped only on a successful video. A failed one leaves the defeat
             // screen in place.
@@ -57,7 +57,7 @@ public class DefeatUI : MonoBehaviour
     {
         AReward.ADData data = default(AReward.ADData);
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback = callback;
+        data.SuccessCallback = callback;
         SDK.Instance.Video(data);
     }
 

@@ -47,10 +47,10 @@ public class FreeKeysButton : MonoBehaviour {
         
     }
     
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
         var gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
-        if (isSuccessc)
+        if (isSuccess)
         {
 
             // Sets the key count to 3 rather than adding to it.
@@ -82,7 +82,7 @@ public class FreeKeysButton : MonoBehaviour {
         mainValues.GetComponent<UIManager>().LoadingIcon(transform, true);
         AReward.ADData data = default(AReward.ADData);
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback = callback;
+        data.SuccessCallback = callback;
         SDK.Instance.Video(data);
        
     }

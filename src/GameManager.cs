@@ -740,7 +740,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Ad completion callback. It restores time whether or not the ad succeeded.
     /// </summary>
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
         Time.timeScale = 1;
 
@@ -757,7 +757,7 @@ public class GameManager : MonoBehaviour
             AReward.ADData data = new AReward.ADData();
 
             data.adtype = AReward.ADtype.Vides;
-            data.SuccesscCallback = callback;
+            data.SuccessCallback = callback;
             SDK.Instance.Video(data);
         }
     }

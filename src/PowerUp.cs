@@ -61,9 +61,9 @@ public class PowerUp : MonoBehaviour
         return 1;
     }
 
-    public  void callback(bool isSuccessc, int value)
+    public  void callback(bool isSuccess, int value)
     {
-        if (isSuccessc) {
+        if (isSuccess) {
             // For example, granted on level 5 the off level is 8, so the boost covers levels 5, 6
             // and 7. Watching again resets the count rather than adding to it.
             PowerUp.powerUpOffLevel = MainValues.mainValues.MainLevel + PowerUp.powerUpDurationLevels;
@@ -80,7 +80,7 @@ public class PowerUp : MonoBehaviour
         // ReSharper disable once UseObjectOrCollectionInitializer
         AReward.ADData data = default(AReward.ADData);
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback = callback;
+        data.SuccessCallback = callback;
         SDK.Instance.Video(data);
     }
 }

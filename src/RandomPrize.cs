@@ -103,9 +103,9 @@ public class RandomPrize : MonoBehaviour
     /// Ad result handler. Nothing happens on failure except hiding the loading icon. The value
     /// argument is ignored.
     /// </summary>
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             if (mainValues.LegendaryBulletsQueue.Count != 0)
             {
@@ -157,7 +157,7 @@ public class RandomPrize : MonoBehaviour
         mainValues.GetComponent<UIManager>().LoadingIcon(claimButton.transform, true);
         AReward.ADData bonusVideo = default(AReward.ADData);
         bonusVideo.adtype = AReward.ADtype.Vides;
-        bonusVideo.SuccesscCallback = callback;
+        bonusVideo.SuccessCallback = callback;
         // The ad runs asynchronously and its result comes back through callback.
         SDK.Instance.Video(bonusVideo);
     }

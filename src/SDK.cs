@@ -410,7 +410,7 @@ public class SDK : ADListener
             AndroidToast("领取失败~ \n 视频中途退出。。。。。");
         }
         AReward.ADData request = RewardCallback.Dequeue();
-        request.SuccesscCallback?.Invoke(code == "1", request.OperValue);
+        request.SuccessCallback?.Invoke(code == "1", request.OperValue);
         if (code == "1") UIManager.ui.AddViewToFreeNoAds(1);
     }
 }

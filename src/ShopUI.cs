@@ -622,9 +622,9 @@ public class ShopUI : MonoBehaviour
     /// Rewarded-video result. On success it runs a free unlock. The loading icon is removed either
     /// way.
     /// </summary>
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             StartCoroutine(BuyRandomCoroutine(true));
             if (activeTab == MainTab.Guns)
@@ -644,7 +644,7 @@ public class ShopUI : MonoBehaviour
         mainValues.GetComponent<UIManager>().LoadingIcon(adButtton.transform, true);
         AReward.ADData data = new AReward.ADData();
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback = callback;
+        data.SuccessCallback = callback;
         SDK.Instance.Video(data);
     }
 }

@@ -189,10 +189,10 @@ public class UpgradeButtonsUI : MonoBehaviour
     /// Video reward for the money upgrade: same effects as buying, but no coins are taken. The
     /// loading icon is cleared whether the video succeeded or not.
     /// </summary>
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
         notEnough = false;
-        if (isSuccessc)
+        if (isSuccess)
         {
             // Raising the price here keeps the price in step with the level, as a coin purchase
             // does.
@@ -216,13 +216,13 @@ public class UpgradeButtonsUI : MonoBehaviour
         data.adtype = AReward.ADtype.Vides;
         // The callback is attached to a new ADData on each call, so one video reports to one
         // handler only.
-        data.SuccesscCallback += callback;
+        data.SuccessCallback += callback;
         SDK.Instance.Video(data);
     }
 
-    public void callback2(bool isSuccessc, int value)
+    public void callback2(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             mainValues.PowerUpgradePrice += mainValues.MoneyIncrement;
             mainValues.PowerPercent += mainValues.PercentIncrement;
@@ -242,7 +242,7 @@ public class UpgradeButtonsUI : MonoBehaviour
         AReward.ADData data;
         data = new AReward.ADData();
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback += callback2;
+        data.SuccessCallback += callback2;
         SDK.Instance.Video(data);
     }
     #endregion

@@ -208,9 +208,9 @@ public class VictoryUI : MonoBehaviour
     }
 
     #region ShowAd Claim
-    public void callback(bool isSuccessc, int value)
+    public void callback(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             AnalyticsAndAdsTelbetor.SendEvent("Video_extra_reward"); 
             gameManager.GetComponent<UIManager>().ClaimAfterAdMoney(goodReward);
@@ -232,15 +232,15 @@ public class VictoryUI : MonoBehaviour
         AReward.ADData data;
         data = new AReward.ADData();
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback += callback;
+        data.SuccessCallback += callback;
         SDK.Instance.Video(data);
     }
     #endregion
 
     #region ShowAd FillBox
-    public void callback2(bool isSuccessc, int value)
+    public void callback2(bool isSuccess, int value)
     {
-        if (isSuccessc)
+        if (isSuccess)
         {
             gameManager.GetComponent<UIManager>().ClaimAndGetPrizeFillBox();
             AnalyticsAndAdsTelbetor.SendEvent("Video_fillbox_get");
@@ -256,7 +256,7 @@ public class VictoryUI : MonoBehaviour
         AReward.ADData data;
         data = new AReward.ADData();
         data.adtype = AReward.ADtype.Vides;
-        data.SuccesscCallback += callback2;
+        data.SuccessCallback += callback2;
         SDK.Instance.Video(data);
     }
     #endregion

@@ -46,7 +46,7 @@ public class BossLevel : MonoBehaviour
             {
                 for (int col = 0; col < floorCol; col++)
                 {
-                    int rotation = Mathf.RoundToInt(Random.Range(0, 4));
+                    int rotation = Random.Range(0, 4);
                     GameObject instance = Instantiate(floorPrefab, levelContainer.transform);
                     instance.transform.position = new Vector3(row + rowPos, -0.25f + floorHeight * i, col + colPos);
                     instance.transform.rotation = Quaternion.Euler(new Vector3(0, rotation * 90, 0));

@@ -155,7 +155,7 @@ public class LevelManager : MonoBehaviour
             {
                 // The int overload of Random.Range excludes the maximum, so the result is 1–3.
                 // Rotations are 90, 180 or 270 degrees and never 0.
-                int randomOrientation = Mathf.RoundToInt(Random.Range(1, 4));
+                int randomOrientation = Random.Range(1, 4);
                 GameObject floor = Instantiate(levelFloorCubePrefab, levelContainer.transform);
                 floor.transform.position = new Vector3(i + x, -0.25f, j + z);
                 floor.transform.rotation = Quaternion.Euler(new Vector3(0, randomOrientation * 90, 0));
